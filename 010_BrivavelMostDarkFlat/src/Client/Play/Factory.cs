@@ -1,0 +1,68 @@
+using System;
+using System.Context;
+using Brivavel.Most.Common.Enums.States;
+using Brivavel.Most.DarkFlat.Client.Play.Handler;
+using Brivavel.Most.Engine.Model;
+using Brivavel.Most.Background.Configurations.Model;
+using BaseClients = Brivavel.Model.Raw.Clients;
+using BaseStates = Brivavel.Most.Background.Configurations.Model.States;
+
+namespace Brivavel.Most.DarkFlat.Client.Play
+{
+	public static class Factory
+	{
+		public static ViewModel ViewModel(Engine.Model.Client model)
+		{
+			return new ViewModel
+			{
+				Model = model,
+				Status = Status(model),
+			};
+		}
+
+		public static Handlers Handler(View view)
+		{
+			return new Handlers
+			{
+				ClientChanged = new ClientChanged(view),
+			};
+		}
+
+		/// <summary>
+		/// The status stays at its default unless the configurations are downloaded and both
+		/// version strings are non-empty. An empty client always gives None.
+		/// </summary>
+		private static Common.Enums.States.ClientPlayStatus Status(Engine.Model.Client model)
+		{
+			ClientPlayStatus result = default;
+
+			if (model != null)
+			{
+				States state = Context.View.Configurations?.State ?? default;
+
+				if (model != null && state is States.Downloaded)
+				{
+					if (model.IsEmpty)
+						return ClientPlayStatus.None;
+
+					if (model.Version is string clientVersion && !string.IsNullOrEmpty(clientVersion)
+						&& model.Configuration?.Version is string configurationVersion && !string.IsNullOrEmpty(configurationVersion))
+					{
+						// Only the sign of the comparison is used: positive means the client is
+						// newer than the configuration, negative means older, and zero means
+						// equal.
+						int version = Talritra.Version.Compare(clientVersion, configurationVersion);
+
+						if (version > 0)
+							result = ClientPlayStatus.Higher;
+						else if (version < 0)
+							result = ClientPlayStatus.Lower;
+						else
+							result = ClientPlayStatus.Equally;
+					}
+				}
+			}
+			return result;
+		}
+	}
+}

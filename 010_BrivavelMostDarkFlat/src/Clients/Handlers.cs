@@ -1,0 +1,23 @@
+using Brivavel.Most.Engine.Handler.Model;
+using Brivavel.Most.DarkFlat.Clients.Handler;
+
+namespace Brivavel.Most.DarkFlat.Clients
+{
+	public class Handlers
+	{
+		public ActivateClient ActivateClient;
+
+		public AppendClient AppendClient;
+		
+		public ExcludeClient ExcludeClient;
+
+		public RunClient RunClient;
+
+		/// <summary>
+		/// The handlers are kept as public fields and are filled in by Clients.Factory.Handler.
+		/// </summary>
+		public ConfigurationSelector ConfigurationSelector;
+
+		public FirstStart FirstStart;
+	}
+}

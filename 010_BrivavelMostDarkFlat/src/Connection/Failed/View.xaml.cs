@@ -1,0 +1,39 @@
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows;
+
+namespace Brivavel.Most.DarkFlat.Connection.Failed
+{
+    public partial class View : UserControl
+    {
+        public static readonly DependencyProperty CommandProperty;
+        /// <summary>
+        /// Null default, so the control has no command until one is bound.
+        /// </summary>
+        public const ICommand DefaultCommand = null;
+
+        static View()
+        {
+            FrameworkPropertyMetadata metadata = new FrameworkPropertyMetadata(DefaultCommand);
+
+            CommandProperty = DependencyProperty.Register(
+                "Command",
+                typeof(ICommand),
+                typeof(View),
+                metadata
+            );
+        }
+
+        public View()
+        {
+            InitializeComponent();
+        }
+
+        public ICommand Command
+        {
+            get => (ICommand)GetValue(CommandProperty);
+            set => SetValue(CommandProperty, value);
+        }
+    }
+
+}

@@ -1,0 +1,37 @@
+namespace Brivavel.Most.DarkFlat.Helpers.Comparers
+{
+	using Brivavel.Most.DarkFlat.Modifications.Installed.Item;
+	using System.Collections.Generic;
+
+	/// <summary>
+	/// Equality by name, ignoring case with the invariant culture.
+	/// </summary>
+	public class NameComparer : IEqualityComparer<ViewModel>
+	{
+		public int GetHashCode(ViewModel item)
+		{
+			if (item == null)
+				return 0;
+
+			// GetHashCode is case-sensitive while Equals ignores case, so names differing only in
+			// case can land in different hash buckets.
+			return item.Name.GetHashCode();
+		}
+
+		public bool Equals(ViewModel x1, ViewModel x2)
+		{
+			if (x1 == x2)
+			{
+				return true;
+			}
+			else if (x1 == null || x2 == null)
+			{
+				return false;
+			}
+			else
+			{
+				return x1.Name.Equals(x2.Name, System.StringComparison.InvariantCultureIgnoreCase);
+			}
+		}
+	}
+}

@@ -1,0 +1,24 @@
+using Talritra;
+using System;
+using System.Windows.Input;
+
+namespace Brivavel.Most.DarkFlat.Menu.Command
+{
+    public class SelectDiagnosisItem
+        : ICommand
+    {
+        /// <summary>
+        /// Always enabled. Execute only runs the same logging path.
+        /// </summary>
+        public Boolean CanExecute(Object parameter)
+        {
+            Logger.Log("[Menu:Diagnosis]");
+            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+            return true;
+        }
+
+        public void Execute(Object parameter) => CanExecute(parameter);
+
+        public event EventHandler CanExecuteChanged;
+    }
+}

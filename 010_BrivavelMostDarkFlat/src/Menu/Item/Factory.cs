@@ -1,0 +1,18 @@
+namespace Brivavel.Most.DarkFlat.Menu.Item
+{
+    public static class Factory
+    {
+        /// <summary>
+        /// Each call wraps the model in a new view model, so every Subscribe creates fresh ones.
+        /// </summary>
+        public static ViewModel ViewModel(DarkFlat.Menu.Item.Model model)
+        {
+            var viewModel = new ViewModel
+            {
+                Model = model,
+            };
+
+            return viewModel;
+        }
+    }
+}

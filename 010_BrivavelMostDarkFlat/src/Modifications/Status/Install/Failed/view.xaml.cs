@@ -1,0 +1,24 @@
+using System.Windows;
+using System.Windows.Controls;
+
+using Brivavel.Most.DarkFlat.Controls;
+
+using Talritra.Resources;
+
+
+namespace Brivavel.Most.DarkFlat.Modifications.Status.Install.Failed
+{
+	/// <summary>
+	/// Логика взаимодействия для View.xaml
+	/// </summary>
+	public partial class View: UserControl
+	{
+		/// <summary>
+		/// The layout is empty; the control only reserves its place in the status view.
+		/// </summary>
+		public View()
+		{
+			InitializeComponent();
+		}
+	}
+}

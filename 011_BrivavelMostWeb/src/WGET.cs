@@ -1,0 +1,44 @@
+using Brivavel.Most.Web.Model;
+using Talritra;
+using System;
+using System.Collections.Specialized;
+using System.Net;
+
+namespace Brivavel.Most.Web
+{
+    public static class WGET
+    {
+        public static Files Load() => Load(Factory.WGET.Default.Generate());
+
+        public static Files Load(string[] urls)
+        {
+            var files = new Files();
+
+            try
+            {
+                foreach (var url in urls)
+                {
+                    using (var client = new WebClient())
+                    {
+                        // The stream is opened and closed at once, only to fill ResponseHeaders;
+                        // the body is never read.
+                        using (var stream = client.OpenRead(url))
+                        { }
+
+                        // The headers are copied because they belong to the client, which is
+                        // disposed at the end of this block.
+                        var responseHeaders = new NameValueCollection(client.ResponseHeaders);
+
+                        files.Add(url, responseHeaders);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Log(ex);
+            }
+
+            return files;
+        }
+    }
+}
