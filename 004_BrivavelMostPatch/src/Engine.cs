@@ -201,10 +201,8 @@ namespace Brivavel.Most.Patch
             {
                 if (Engine.Attribute.IsUnique(patchElement))
                 {
-                    // Takes the first element following the first node, which assumes the content
-                    // begins with a text node such as whitespace; if the first node is itself the
-                    // element, the comparison starts from the next one.
-                    XElement addElement = nodes.FirstOrDefault()?.ElementsAfterSelf()?.FirstOrDefault();
+                    // Takes the first element among the nodes, whitespace text before it or not.
+                    XElement addElement = nodes.OfType<XElement>().FirstOrDefault();
                     foreach (XElement sourceElifeement in sourceElement.Elements())
                     {
                         if (XNode.DeepEquals(sourceElifeement, addElement))

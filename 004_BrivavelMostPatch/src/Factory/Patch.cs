@@ -4,15 +4,12 @@ namespace Brivavel.Most.Patch.Factory
 {
     public static class Patch
     {
-        /// <summary>
-        /// Path is not set here, so error messages from this Patch carry an empty path until it is
-        /// assigned.
-        /// </summary>
-        public static Model.Patch Generate(XElement root)
+        public static Model.Patch Generate(XElement root, string path)
         {
             return new Model.Patch
             {
-                Root = root
+                Root = root,
+                Path = path
             };
         }
     }

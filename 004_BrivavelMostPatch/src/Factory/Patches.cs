@@ -21,7 +21,7 @@ namespace Brivavel.Most.Patch.Factory
             };
             foreach (XElement element in Select(path, document))
             {
-                patches.Add(Patch.Generate(element));
+                patches.Add(Patch.Generate(element, path));
             }
             return patches;
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Xml;
 using System.Xml.Linq;
 
 using Brivavel.Most.Patch.Model;
@@ -98,6 +99,15 @@ namespace Brivavel.Most.Transactions.Putty.Engine
         public static void PuttyDateTime(XElement node)
         {
             XAttribute attributeDateTime = node.Attribute(DateTimeAttributeName);
+            string dateTime = XmlConvert.ToString(DateTime.UtcNow, XmlDateTimeSerializationMode.Utc);
+            if (attributeDateTime != null)
+            {
+                attributeDateTime.Value = dateTime;
+            }
+            else
+            {
+                node.Add(new XAttribute(DateTimeAttributeName, dateTime));
+            }
         }
 
         /// <summary>

@@ -1,0 +1,9 @@
+namespace Talritra.Interfaces
+{
+    public interface ILogger
+    {
+        void Log(string message);
+        void Log(System.Exception exception);
+        void Log(string message, System.Exception exception);
+    }
+}
