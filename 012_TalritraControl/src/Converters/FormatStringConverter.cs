@@ -116,7 +116,7 @@ namespace Talritra.Control.Converters
         public static bool IsResourceString(object parameter)
         {
             // With no running Application every parameter counts as a non-resource.
-            return Application.Current?.TryFindResource(parameter) != null;
+            return System.Windows.Application.Current?.TryFindResource(parameter) != null;
         }
     }
 }

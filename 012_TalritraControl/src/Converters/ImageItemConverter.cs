@@ -28,9 +28,8 @@ namespace Talritra.Control.Converters
             if (path != null)
             {
                 image.BeginInit();
-                // Paths are treated as relative URIs; an absolute path here throws
-                // UriFormatException.
-                image.UriSource = new Uri(path, UriKind.Relative);
+                // Relative URIs, absolute URLs and file paths are all accepted.
+                image.UriSource = new Uri(path, UriKind.RelativeOrAbsolute);
                 image.EndInit();
             }
 

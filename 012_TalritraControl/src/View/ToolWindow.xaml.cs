@@ -55,7 +55,7 @@ namespace Talritra.Control.View
             {
                 if (Window == null)
                 {
-                    Window = Application.Current?.MainWindow;
+                    Window = System.Windows.Application.Current?.MainWindow;
                 }
 
                 // The content is detached first because an element can have only one logical

@@ -1276,7 +1276,7 @@ namespace Talritra.Application.Model
                         Changed?.Invoke(this, this.value);
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     Logger.Log(GetType().ToString(), ex);
                 }

@@ -10,19 +10,19 @@ using WpfApplication = System.Windows.Application;
 
 namespace Talritra.Application
 {
-    public static class Current
+    public class CurrentApplication
     {
-        public static bool Available;
-        public static Guid Id;
-        public static AssemblyInfo AssemblyInfo;
-        public static Configuration Configuration;
-        public static Logger Logger;
-        public static ProcessStartInfo RunOnClose;
-        public static Handlers Handlers;
+        public bool Available;
+        public Guid Id;
+        public AssemblyInfo AssemblyInfo;
+        public Configuration Configuration;
+        public Logger Logger;
+        public ProcessStartInfo RunOnClose;
+        public Handlers Handlers;
 
-        public static event ExitEventHandler Exit;
+        public event ExitEventHandler Exit;
 
-        public static void Initialize(Guid id, AssemblyInfo assemblyInfo, string dataPath)
+        public void Initialize(Guid id, AssemblyInfo assemblyInfo, string dataPath)
         {
             Available      = true;
             Id             = id;
@@ -36,7 +36,7 @@ namespace Talritra.Application
             Handlers       = new Handlers();
         }
         
-        public static void Uninitialize()
+        public void Uninitialize()
         {
             // Handlers receive the current WPF application as sender, or null if none exists, and
             // always get null event arguments.
@@ -49,12 +49,12 @@ namespace Talritra.Application
         /// <summary>
         /// This is set only by Initialize, from the assembly in assemblyInfo.
         /// </summary>
-        public static Talritra.Model.Executable Executable { get; private set; }
-        public static Model.MainWindow MainWindow { get; set; }
-        public static Model.MessageBox MessageBox { get; set; }
-        public static Model.Upgrade Upgrade { get; set; }
+        public Talritra.Model.Executable Executable { get; private set; }
+        public Model.MainWindow MainWindow { get; set; }
+        public Model.MessageBox MessageBox { get; set; }
+        public Model.Upgrade Upgrade { get; set; }
         
-        public static void RunAndClose(ProcessStartInfo runOnClose) 
+        public void RunAndClose(ProcessStartInfo runOnClose) 
         {
             // A null argument keeps any RunOnClose set earlier instead of clearing it, and
             // shutdown still proceeds.
@@ -64,7 +64,7 @@ namespace Talritra.Application
             Shutdown();
         }
 
-        public static void Shutdown()
+        public void Shutdown()
         {
             // This does nothing when no WPF application object exists.
             WpfApplication.Current?.Shutdown();
