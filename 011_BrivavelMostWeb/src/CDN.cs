@@ -1,5 +1,6 @@
 using Talritra;
 using System;
+using Exception = System.Exception;
 using System.Net;
 
 namespace Brivavel.Most.Web

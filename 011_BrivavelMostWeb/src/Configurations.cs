@@ -1,6 +1,7 @@
 using Brivavel.Most.Configuration.Storage.Raw;
 using Talritra;
 using System;
+using Exception = System.Exception;
 using System.IO;
 using System.Net;
 using System.Threading;

@@ -4,6 +4,7 @@ using Talritra;
 using Talritra.Application;
 using Talritra.Application.Model;
 using System;
+using Exception = System.Exception;
 using System.IO;
 using System.Linq;
 using System.Net;

@@ -2,6 +2,7 @@ using Brivavel.Most.Configuration;
 using Brivavel.Most.Configuration.Storage.Raw;
 using Talritra;
 using System;
+using Exception = System.Exception;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;

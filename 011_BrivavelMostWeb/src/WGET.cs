@@ -1,6 +1,7 @@
 using Brivavel.Most.Web.Model;
 using Talritra;
 using System;
+using Exception = System.Exception;
 using System.Collections.Specialized;
 using System.Net;
 

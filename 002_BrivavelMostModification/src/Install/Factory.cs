@@ -1,7 +1,7 @@
 using Brivavel.Model;
 using Brivavel.Most.Modification.Model;
 using Talritra;
-using Talritra.AppLogger;
+using static Talritra.AppLogger;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -123,8 +123,8 @@ namespace Brivavel.Most.Modification.Install
                 model.Remove = Factory.Metrics.Remove.Count;
                 model.Enable = Factory.Metrics.Enable.Count;
                 model.Disable = Factory.Metrics.Disable.Count;
-                // Concat merges the changed and unchanged names into the restore list and empties
-                // both sources.
+                // Concat merges the changed and unchanged names and sizes into the restore list and
+                // empties both sources.
                 model.Restore = Factory.Metrics.Restore.Concat(Factory.Metrics.Changed, Factory.Metrics.NotChanged);
                 model.RestoreDownload = Factory.Metrics.Restore.DownloadSize;
             }
@@ -165,8 +165,8 @@ namespace Brivavel.Most.Modification.Install
                 model.Remove = Factory.Metrics.Remove.Count;
                 model.Enable = Factory.Metrics.Enable.Count;
                 model.Disable = Factory.Metrics.Disable.Count;
-                // Only changed items count as updates. Apply moves their names and empties
-                // Changed.
+                // Only changed items count as updates. Apply moves their names and sizes and
+                // empties Changed.
                 model.Update = Factory.Metrics.Update.Apply(Factory.Metrics.Changed);
                 model.UpdateDownload = Factory.Metrics.Update.DownloadSize;
             }
@@ -355,10 +355,19 @@ namespace Brivavel.Most.Modification.Install
 
                 /// <summary>
                 /// Takes over the source lists rather than copying them. values1's list gets
-                /// values2's names appended, and both sources are cleared afterwards.
+                /// values2's names appended, the download sizes of both are taken over, and both
+                /// sources are cleared afterwards.
                 /// </summary>
                 public Int64 Concat(Value values1, Value values2)
                 {
+                    this.DownloadSizes = values1.DownloadSizes ?? values2.DownloadSizes;
+                    if (values1.DownloadSizes != null && values2.DownloadSizes != null)
+                    {
+                        foreach (var size in values2.DownloadSizes)
+                        {
+                            this.DownloadSizes[size.Key] = size.Value;
+                        }
+                    }
                     if (values1.Names != null)
                     {
                         if (values2.Names != null)
@@ -381,12 +390,12 @@ namespace Brivavel.Most.Modification.Install
                     return this.Count;
                 }
                 /// <summary>
-                /// Takes the other value's list and clears the source. DownloadSizes here is left
-                /// unchanged.
+                /// Takes the other value's list and download sizes and clears the source.
                 /// </summary>
                 public Int64 Apply(Value values)
                 {
                     this.Names = values.Names;
+                    this.DownloadSizes = values.DownloadSizes;
                     values.Clear();
                     return this.Count;
                 }

@@ -118,7 +118,7 @@ namespace Brivavel.Most.Configuration.Factory
         /// Recursive walk: parent before children. Assumes every item has a non-null Items
         /// collection.
         /// </summary>
-        private static void Generate(Items items, Model.Raw.Localizations rawLocalizations)
+        private static void Generate(Model.Items items, Model.Raw.Localizations rawLocalizations)
         {
             foreach(var item in items)
             {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using Brivavel.Most.Configuration.Model.Raw;
-using Talritra.Date;
 using Release = Brivavel.Most.Configuration.Model.Raw.Configurations.Release;
 
 namespace Brivavel.Most.Configuration.Model

@@ -2,9 +2,12 @@ namespace Talritra.Factory
 {
     public static class Path
     {
+        /// <summary>
+        /// Null parts are left out.
+        /// </summary>
         public static string Combine(params string[] paths)
         {
-            return System.IO.Path.Combine(paths);
+            return System.IO.Path.Combine(System.Array.FindAll(paths, path => path != null));
         }
 
         /// <summary>

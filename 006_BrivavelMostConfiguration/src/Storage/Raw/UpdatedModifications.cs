@@ -21,8 +21,8 @@ namespace Brivavel.Most.Configuration.Storage.Raw
         public static UpdatedModsUserInfo Deserialize(string version)
         {
             UpdatedModsUserInfo model = new UpdatedModsUserInfo();
-            string path = Path.Combine(Cache.Path, version, FileName);            
-            if (Cache.File.Exists(path))
+            string path = Path.Combine(Storage.Cache.Path, version, FileName);            
+            if (Storage.Cache.File.Exists(path))
             {
                 try
                 {
@@ -46,8 +46,8 @@ namespace Brivavel.Most.Configuration.Storage.Raw
         /// </summary>
         public static void Serialize(UpdatedModsUserInfo updatedModifications)
         {
-                string path = Path.Combine(Cache.Path, updatedModifications.Version, FileName);
-                Cache.File.Remove(path);
+                string path = Path.Combine(Storage.Cache.Path, updatedModifications.Version, FileName);
+                Storage.Cache.File.Remove(path);
                 try
                 {
                     Talritra.Logger.Log($"Save '{path}'");

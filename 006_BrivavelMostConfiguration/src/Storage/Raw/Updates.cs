@@ -23,11 +23,11 @@ namespace Brivavel.Most.Configuration.Storage.Raw
         {
             Model.Raw.Updates model = null;
             string updateFileName = Talritra.Factory.Path.Combine(version, FileName);
-            if (Cache.File.Exists(updateFileName))
+            if (Storage.Cache.File.Exists(updateFileName))
             {
                 try
                 {
-                    using (Stream stream = new FileStream(Cache.File.AbsolutePath(updateFileName), FileMode.Open))
+                    using (Stream stream = new FileStream(Storage.Cache.File.AbsolutePath(updateFileName), FileMode.Open))
                     {
                         model = Deserialize(stream);       
                     }
@@ -61,15 +61,15 @@ namespace Brivavel.Most.Configuration.Storage.Raw
         public static void Serialize(Model.Raw.Updates model, string version)
         {
             string path = Talritra.Factory.Path.Combine(version, FileName);
-            Cache.File.Remove(path);
+            Storage.Cache.File.Remove(path);
 
-            using (Stream stream = new FileStream(Cache.File.CreateDirectory(path), FileMode.Create))
+            using (Stream stream = new FileStream(Storage.Cache.File.CreateDirectory(path), FileMode.Create))
             {
                 Wrapper updates = new Wrapper { Updates = model };
                 Serializer.Serialize(stream, updates, Namespace.Serializer);
             }
 
-            Cache.File.Hide(path);
+            Storage.Cache.File.Hide(path);
         }
 
         public static XmlSerializer Serializer = new XmlSerializer(typeof(Wrapper));

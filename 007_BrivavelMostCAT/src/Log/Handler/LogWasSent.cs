@@ -10,7 +10,7 @@ namespace Brivavel.Most.CAT.Log.Handler
         public LogWasSent()
         {
             // Subscribes only when the command is a RelayCommand; otherwise no dialog ever shows.
-            if (Commands.LogWasSent is RelayCommand command)
+            if (Talritra.CAT.Commands.LogWasSent is RelayCommand command)
             {
                 command.Executed += OnLogWasSent;
             }

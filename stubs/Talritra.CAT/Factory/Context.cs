@@ -1,0 +1,11 @@
+// Stand-in for part of the maker's report client Talritra.CAT (its report service can't be had).
+namespace Talritra.CAT.Factory
+{
+    public static class Context
+    {
+        public static Handlers Handler()
+        {
+            return new Handlers();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for part of the maker's install-report client Talritra.Hole (its service can't be had).
+namespace Talritra.Hole.Factory
+{
+    public static class Context
+    {
+        public static Handlers Handler()
+        {
+            return new Handlers();
+        }
+    }
+}
