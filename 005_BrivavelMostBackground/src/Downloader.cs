@@ -1,5 +1,5 @@
 using Talritra;
-using Talritra.AppLogger;
+using static Talritra.AppLogger;
 using Talritra.Application.Background;
 using Brivavel.Most.Engine.Model;
 using Brivavel.Most.Configuration;
@@ -10,6 +10,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Transactions = Brivavel.Most.Engine.Model.Transactions;
 
 namespace Brivavel.Most.Background
 {
@@ -39,16 +40,16 @@ namespace Brivavel.Most.Background
         /// </summary>
         protected void Execute( Transactions transactions, bool lockStorageRequired = true )
         {
+            if( lockStorageRequired && !Configuration.Storage.Raw.Storage.Cache.Locker.Lock() )
+            { 
+                throw new CannotLockCache(); 
+            }
+
             try
             {
                 // Totals are set before any work starts, so the bars count up from zero against
                 // the full size.
                 Model.Reset( transactions.Size, transactions.DownloadSize );
-
-                if( lockStorageRequired && !Storage.Cache.Locker.Lock() )
-                { 
-                    throw new CannotLockCache(); 
-                }
 
                 var loseTransactions = BulkDownloadAsync( transactions ).Result;
                 foreach( var transaction in loseTransactions )
@@ -80,7 +81,7 @@ namespace Brivavel.Most.Background
             }
             finally
             {
-                if( lockStorageRequired && !Storage.Cache.Locker.Unlock() )
+                if( lockStorageRequired && !Configuration.Storage.Raw.Storage.Cache.Locker.Unlock() )
                 { 
                     throw new CannotUnlockCache(); 
                 }
@@ -117,6 +118,9 @@ namespace Brivavel.Most.Background
                             Interlocked.Add( ref downloaded, transaction.DownloadSize );
 
                             semaphore.Release();
+
+                            // A failed or cancelled download fails the whole step.
+                            t.GetAwaiter().GetResult();
                         } ) );
                 }
 

@@ -43,7 +43,7 @@ namespace Brivavel.Most.Background
                 {
                     // Invoke blocks the caller until the UI handlers finish. Without a running
                     // application, no event is raised.
-                    Application.Current?.Dispatcher.Invoke( () =>
+                    System.Windows.Application.Current?.Dispatcher.Invoke( () =>
                     {
                         IsProlongedChanged?.Invoke( this, value );
                     } );
@@ -77,7 +77,7 @@ namespace Brivavel.Most.Background
                 }
                 if ( isChanged )
                 {
-                    Application.Current?.Dispatcher.Invoke( () =>
+                    System.Windows.Application.Current?.Dispatcher.Invoke( () =>
                     {
                         PathChanged?.Invoke( this, value );
                     } );
@@ -184,7 +184,7 @@ namespace Brivavel.Most.Background
                     {
                         // BeginInvoke at Background priority queues the update without blocking
                         // the worker, so frequent changes do not stall downloads.
-                        Application.Current?.Dispatcher.BeginInvoke( new Action( () =>
+                        System.Windows.Application.Current?.Dispatcher.BeginInvoke( new Action( () =>
                         {
                             TotalChanged?.Invoke( this, value );
                         } ), System.Windows.Threading.DispatcherPriority.Background );
@@ -216,7 +216,7 @@ namespace Brivavel.Most.Background
                     }
                     if ( isChanged )
                     {
-                        Application.Current?.Dispatcher.BeginInvoke( new Action( () =>
+                        System.Windows.Application.Current?.Dispatcher.BeginInvoke( new Action( () =>
                         {
                             ProcessingChanged?.Invoke( this, value );
                         } ), System.Windows.Threading.DispatcherPriority.Background );
@@ -253,7 +253,7 @@ namespace Brivavel.Most.Background
                     {
                         // Both events are raised together, so the UI never shows the old in-flight
                         // amount on top of the new Processed.
-                        Application.Current?.Dispatcher.Invoke( () =>
+                        System.Windows.Application.Current?.Dispatcher.Invoke( () =>
                         {
                             ProcessedChanged?.Invoke( this, value );
                             ProcessingChanged?.Invoke( this, 0 );

@@ -49,7 +49,7 @@ namespace Brivavel.Most.Background.Application
             catch (System.Exception ex)
             {
                 Logger.Log(ex);
-                Status.State = Model.States.CheckingError;
+                Status.State = Model.States.UpdateError;
             }
         }
 
@@ -69,11 +69,11 @@ namespace Brivavel.Most.Background.Application
                 Configuration.Storage.Raw.Storage.Upgrade.Clear();
 
                 // Unavailable takes priority over an upgrade. A required upgrade goes straight to
-                // Download once WasInvitaion is set; otherwise it yields Invitation.
+                // Setup, the download, once WasInvitaion is set; otherwise it yields Invitation.
                 if (!_currentApp.Available)
                     state = Model.States.Unavailable;
                 else if (_currentApp.Upgrade.IsRequired)
-                    state = Status.WasInvitaion ? Model.States.Download : Model.States.Invitation;
+                    state = Status.WasInvitaion ? Model.States.Setup : Model.States.Invitation;
 
                 if (Talritra.GameCenter.Login.IsRequired())
                 {
@@ -94,7 +94,7 @@ namespace Brivavel.Most.Background.Application
                 if (Talritra.Exception.Reason.Web.IsConnectionException(ex))
                     state = Model.States.InternetError;
                 else
-                    state = Model.States.CheckingError;
+                    state = Model.States.UpdateError;
             }
             return state;
         }

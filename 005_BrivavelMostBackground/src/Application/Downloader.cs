@@ -64,7 +64,7 @@ namespace Brivavel.Most.Background.Application
             }
             catch (System.Exception ex)
             {
-                Model.Error = new Configuration.DownloadFailed(Web.Host.Cache.Url, ex);
+                Model.Error = new Configuration.DownloadFailed(_currentApp.Upgrade.Url, ex);
                 Logger.Log(Model.Error);
                 success = false;
             }
@@ -73,14 +73,15 @@ namespace Brivavel.Most.Background.Application
 
         protected Model.States State(RunWorkerCompletedEventArgs e)
         {
-            // A cancelled download ends as Done, not as DownloadError.
+            // A cancelled download ends as Done, not as ClientsError, the download's error.
             if (e.Cancelled)
                 return Background.Application.Model.States.Done;
             if (Model.IsInternetError)
                 return Background.Application.Model.States.InternetError; 
             if (!IsSuccess(e.Result))
-                return Background.Application.Model.States.DownloadError;
-            return Background.Application.Model.States.Downloaded;
+                return Background.Application.Model.States.ClientsError;
+            // Download runs the downloaded installer.
+            return Background.Application.Model.States.Download;
         }
     }
 }

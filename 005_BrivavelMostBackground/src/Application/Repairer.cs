@@ -1,5 +1,6 @@
 using Engine = Brivavel.Most.Engine;
 using Talritra;
+using Exception = System.Exception;
 using System;
 using System.ComponentModel;
 

@@ -1,5 +1,3 @@
-using Talritra.ViewModel;
-
 namespace Brivavel.Most.Background.Application
 {
     /// <summary>

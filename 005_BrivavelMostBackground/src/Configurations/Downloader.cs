@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel;
-using Talritra.AppLogger;
+using static Talritra.AppLogger;
 using Brivavel.Most.Configuration;
 using Brivavel.Most.Configuration.Storage.Raw;
 using Brivavel.Most.Engine.Model;
@@ -60,7 +60,7 @@ namespace Brivavel.Most.Background.Configurations
                 CheckCancel();
                 // The cache is cleared before downloading, so a failed run leaves no old
                 // configurations behind.
-                Storage.Cache.Clear();
+                Configuration.Storage.Raw.Storage.Cache.Clear();
 
                 // Download
                 CheckCancel();
@@ -101,11 +101,11 @@ namespace Brivavel.Most.Background.Configurations
 
         protected Background.Configurations.Model.States State( RunWorkerCompletedEventArgs e )
         {
-            // A cancelled run reports DownloadError, since there is no separate cancelled state
+            // A cancelled run reports ErrorDownload, since there is no separate cancelled state
             // here.
             if( e.Cancelled )
             {
-                return Background.Configurations.Model.States.DownloadError;
+                return Background.Configurations.Model.States.ErrorDownload;
             }
 
             // Checked before the result, so a connection failure shows as InternetError.
@@ -116,10 +116,11 @@ namespace Brivavel.Most.Background.Configurations
 
             if( !IsSuccess( e.Result ) )
             {
-                return Background.Configurations.Model.States.DownloadError;
+                return Background.Configurations.Model.States.ErrorDownload;
             }
 
-            return Background.Configurations.Model.States.Downloaded;
+            // Determined has the downloaded cache loaded again.
+            return Background.Configurations.Model.States.Determined;
         }
     }
 }

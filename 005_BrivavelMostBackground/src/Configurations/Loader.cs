@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using Talritra;
+using Exception = System.Exception;
 using Configuration = Brivavel.Most.Configuration;
 using Web = Brivavel.Most.Web;
 
@@ -8,7 +9,7 @@ namespace Brivavel.Most.Background.Configurations
 {
     /// <summary>
     /// Background job that reads the cached mod configurations from local storage and moves the
-    /// state from Loading to Loaded or LoadError.
+    /// state from Loading to Actual or Corrupted.
     /// </summary>
     public class Loader : Talritra.Application.Background.Worker
     {
@@ -45,16 +46,16 @@ namespace Brivavel.Most.Background.Configurations
             try
             {
                 Data = e.Result as Configuration.Model.Configurations;
-                // Loaded only when the run was not cancelled and a result came back; Load returns
-                // null on any failure.
+                // Actual only when the run was not cancelled and a result came back; Load returns
+                // null on any failure, and a cache that cannot be read counts as corrupted.
                 Status.State = !e.Cancelled && Data != null
-                    ? Model.States.Loaded
-                    : Model.States.LoadError;
+                    ? Model.States.Actual
+                    : Model.States.Corrupted;
             }
             catch (Exception ex)
             {
                 Logger.Log(new Configuration.ApplyFailed(Web.Host.Cache.Url, ex));
-                Status.State = Model.States.LoadError;
+                Status.State = Model.States.Corrupted;
             }
         }
 

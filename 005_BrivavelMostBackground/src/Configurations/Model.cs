@@ -9,9 +9,15 @@ namespace Brivavel.Most.Background.Configurations
         public enum States
         {
             Unknown,
+            None,
+            Created,
+            Determined,
+            Checking,
             Load,
             Loading,       
             Loaded,
+            Actual,
+            Download,
             Downloading,          
             Downloaded,
             Updating,
@@ -20,11 +26,13 @@ namespace Brivavel.Most.Background.Configurations
             Shared,
             InternetError,
             LoadError,
-            DownloadError,
-            UpdateError,
-            ShareError,
+            ErrorDownload,
+            ErrorUpdate,
+            ErrorShared,
             Corrupted,
-            WaitUser,
+            ErrorCorrupted,
+            ErrorSourceValidationNotExist,
+            WaitForClick,
             CheckingGameCenterError,
             Done
         }

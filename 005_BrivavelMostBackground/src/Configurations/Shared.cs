@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using Talritra;
+using Exception = System.Exception;
 using Engine = Brivavel.Most.Engine;
 using Configuration = Brivavel.Most.Configuration;
 
@@ -88,12 +89,13 @@ namespace Brivavel.Most.Background.Configurations
         protected Model.States State(RunWorkerCompletedEventArgs e)
         {
             if (e.Cancelled)
-                return Background.Configurations.Model.States.ShareError;
+                return Background.Configurations.Model.States.ErrorShared;
             if (Model.IsInternetError)
                 return Background.Configurations.Model.States.InternetError;
             if (!IsSuccess(e.Result))
-                return Background.Configurations.Model.States.ShareError;
-            return Background.Configurations.Model.States.Shared;
+                return Background.Configurations.Model.States.ErrorShared;
+            // Sharing is the last step of the configurations.
+            return Background.Configurations.Model.States.Done;
         }
 
         /// <summary>

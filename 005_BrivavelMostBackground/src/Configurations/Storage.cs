@@ -24,7 +24,7 @@ namespace Brivavel.Most.Background.Configurations
         }
 
         /// <summary>
-        /// The configurations must already be loaded; the updater fails with UpdateError when they
+        /// The configurations must already be loaded; the updater fails with ErrorUpdate when they
         /// are null.
         /// </summary>
         public static void Update(Configuration.Model.Configurations configurations, Model status, Background.Model downloadProgress)

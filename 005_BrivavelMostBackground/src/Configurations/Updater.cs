@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Net;
 using Talritra;
+using Exception = System.Exception;
 using Configuration = Brivavel.Most.Configuration;
 using Engine = Brivavel.Most.Engine;
 using Web = Brivavel.Most.Web;
@@ -93,17 +94,18 @@ namespace Brivavel.Most.Background.Configurations
 
         /// <summary>
         /// Order matters: cancellation is checked first, then connection errors, then the result. A
-        /// network failure is therefore reported as InternetError, not UpdateError.
+        /// network failure is therefore reported as InternetError, not ErrorUpdate.
         /// </summary>
         protected Model.States State(RunWorkerCompletedEventArgs e)
         {
             if (e.Cancelled)
-                return Background.Configurations.Model.States.UpdateError;
+                return Background.Configurations.Model.States.ErrorUpdate;
             if (Model.IsInternetError)
                 return Background.Configurations.Model.States.InternetError; 
             if (!IsSuccess(e.Result))
-                return Background.Configurations.Model.States.UpdateError;
-            return Background.Configurations.Model.States.Updated;
+                return Background.Configurations.Model.States.ErrorUpdate;
+            // Determined has the updated cache loaded again.
+            return Background.Configurations.Model.States.Determined;
         }    
     }
 }

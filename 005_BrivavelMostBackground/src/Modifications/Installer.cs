@@ -2,17 +2,17 @@ using Talritra;
 using Talritra.Application;
 using Talritra.Application.Background;
 using Talritra.Application.Interfaces;
-using Talritra.AppLogger;
-using Talritra.Exception;
+using static Talritra.AppLogger;
+using static Talritra.Exception;
 using Brivavel.Most.Engine.Model;
 using Brivavel.Most.Engine.Factory.Model.Install;
-using Brivavel.Most.Engine.Factory.Model.Modifications;
 using Brivavel.Most.Modification;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Brivavel.Most.Configuration.Storage.Raw;
 using System.Windows;
+using Exception = System.Exception;
 
 namespace Brivavel.Most.Background.Modifications
 {
@@ -68,7 +68,7 @@ namespace Brivavel.Most.Background.Modifications
             Model.IsCancelledChanged += OnIsCancelledChanged;
 
             Status.CorruptedModification = null;
-            Status.State = Background.Modifications.Model.States.Installing;
+            Status.State = Background.Modifications.Model.States.Download;
 
             using( new Buffered() )
             {
@@ -94,7 +94,7 @@ namespace Brivavel.Most.Background.Modifications
 
             if (_isReinstall) return;
 
-            if ( Status.State != Background.Modifications.Model.States.CancelledByUser )
+            if ( Status.State != Background.Modifications.Model.States.Cancelled )
             {
                 var message = Resources.Message( "Talritra.Error.ErrorWhileUpdateModifications.Message" );
                 var title = Resources.Message( "Talritra.Error.ErrorWhileUpdateModifications.Title" );
@@ -178,21 +178,21 @@ namespace Brivavel.Most.Background.Modifications
             // only then is the result checked.
             if( Model.Error is AccessDenied )
             {
-                return Background.Modifications.Model.States.AccessDenied;
+                return Background.Modifications.Model.States.ErrorAppAccess;
             }
             if( e.Cancelled || Model.IsCancelledByUser )
             {
-                return Background.Modifications.Model.States.CancelledByUser;
+                return Background.Modifications.Model.States.Cancelled;
             }
             if ( Model.IsInternetError )
             {
-                return Background.Modifications.Model.States.InternetError;
+                return Background.Modifications.Model.States.Error;
             }
             if( !IsSuccess( e.Result ) )
             {
-                return Background.Modifications.Model.States.Corrupted;
+                return Background.Modifications.Model.States.ErrorBackupIntegrity;
             }
-            return Background.Modifications.Model.States.Installed;
+            return Background.Modifications.Model.States.Finished;
         }
 
         // Using model cause result contains corrupted modification only

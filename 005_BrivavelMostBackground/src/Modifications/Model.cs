@@ -11,22 +11,30 @@ namespace Brivavel.Most.Background.Modifications
     public class Model : IDisposable
     {
         /// <summary>
-        /// Unknown through Install are UI states; Installing onward are set by the installer.
+        /// Unknown through Backup are UI states; Download onward are set by the installer.
         /// </summary>
         public enum States
         {
             Unknown,
             // UI states
+            None,
+            Unavailable,
+            Normal,
+            Modified,
             Ready,
             Changed,
             Install,
+            Continue,
+            Loaded,
+            Initialization,
+            Backup,
             // Process states
-            Installing,
-            Installed,
-            InternetError,
-            CancelledByUser,
-            AccessDenied,
-            Corrupted
+            Download,
+            Finished,
+            Error,
+            Cancelled,
+            ErrorAppAccess,
+            ErrorBackupIntegrity
         }
 
         private ValueQueue<States> state = new ValueQueue<States>( "Modifications", States.Unknown );
@@ -61,7 +69,7 @@ namespace Brivavel.Most.Background.Modifications
         /// </summary>
         public bool IsErrorState()
         {
-            return State == States.InternetError || State == States.CancelledByUser || State == States.AccessDenied || State == States.Corrupted;
+            return State == States.Error || State == States.Cancelled || State == States.ErrorAppAccess || State == States.ErrorBackupIntegrity;
         }
 
         public string CorruptedModification

@@ -11,7 +11,7 @@ namespace Brivavel.Most.Background.TraceRoute
     public class Model
     {
         /// <summary>
-        /// Trace is the UI state; Tracing through InternetError are set by the tracer.
+        /// Trace is the UI state; Tracing through NoInternet are set by the tracer.
         /// </summary>
         public enum States
         {
@@ -20,9 +20,9 @@ namespace Brivavel.Most.Background.TraceRoute
             Trace,
             // Process states
             Tracing,
-            TraceError,
+            Error,
             Traced,
-            InternetError,
+            NoInternet,
             // Final state
             Done
         }

@@ -70,7 +70,7 @@ namespace Brivavel.Most.Background.TraceRoute
             catch( Exception error )
             {
                 Talritra.Logger.Log( error );
-                Route.State = Model.States.TraceError;
+                Route.State = Model.States.Error;
             }
         }
 
@@ -142,9 +142,9 @@ namespace Brivavel.Most.Background.TraceRoute
                 Route.Files = WGET.Load();
                 Route.Files.Log();
 
-                Route.Host = Factory.Resolve( Route.Url );
+                Route.Host = Web.Factory.Resolve( Route.Url );
                 Talritra.Logger.Log( $"[{Name}] Host: '{Route.Host?.HostName}'" );
-                Route.Mirror = Factory.Resolve( Route.Host );
+                Route.Mirror = Web.Factory.Resolve( Route.Host );
                 Talritra.Logger.Log( $"[{Name}] Mirror: '{Route.Mirror?.HostName}' ({Host.Address.ToString( Route.Mirror?.AddressList )})" );
                 Route.Route = Trace( Route.Host );
             }
@@ -157,11 +157,11 @@ namespace Brivavel.Most.Background.TraceRoute
                 // them from a trace failure.
                 if( Talritra.Exception.Reason.Web.IsConnectionException( e ) )
                 {
-                    state = Model.States.InternetError;
+                    state = Model.States.NoInternet;
                 }
                 else
                 {
-                    state = Model.States.TraceError;
+                    state = Model.States.Error;
                 }
             }
 

@@ -139,19 +139,19 @@ namespace Brivavel.Most.Engine.Model
 
       private static TransactionDestination DecodeTransactionDestination(string destination)
       {
-        // Matching ignores case. Empty, unknown and "RES_MODS\VERSION" all map to ResModsAndMods.
+        // Matching ignores case. Empty, unknown and "RES_MODS\VERSION" all map to res_mods_version_folder.
         if (String.IsNullOrEmpty(destination))
-          return TransactionDestination.ResModsAndMods;
+          return TransactionDestination.res_mods_version_folder;
         else if (destination.ToUpper() == "MODS\\VERSION")
-          return TransactionDestination.ModsByVersions;
+          return TransactionDestination.mods_version_folder;
         else if (destination.ToUpper() == "MODS")
-          return TransactionDestination.Mods;
+          return TransactionDestination.mods_outside_version_folder;
         else if (destination.ToUpper() == "RES_MODS\\VERSION")
-          return TransactionDestination.ResModsAndMods;
+          return TransactionDestination.res_mods_version_folder;
         else if (destination.ToUpper() == "RES_MODS")
-          return TransactionDestination.ResMods;
+          return TransactionDestination.res_mods_outside_version_folder;
         else
-          return TransactionDestination.ResModsAndMods;
+          return TransactionDestination.res_mods_version_folder;
       }
     }
 

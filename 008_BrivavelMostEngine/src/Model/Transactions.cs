@@ -83,7 +83,7 @@ namespace Brivavel.Most.Engine.Model
           File.CreateDirectory(Path);
           using (var fsIn = System.IO.File.OpenRead(From))
           {
-            using (var fsOut = System.IO.File.OpenWrite(Path))
+            using (var fsOut = System.IO.File.Create(Path))
             {
               var buffer = new byte[BufferSize];
               long bytesTotal = 0;

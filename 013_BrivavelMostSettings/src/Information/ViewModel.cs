@@ -7,6 +7,7 @@ using Brivavel.Most.Common.Services.TrayService;
 using Brivavel.Most.Common.Services.ReportServices;
 using Brivavel.Most.Engine.Model;
 using Talritra;
+using Exception = System.Exception;
 
 namespace Brivavel.Most.Settings.Information
 {

@@ -6,5 +6,10 @@ namespace Talritra.Model
     public class Executable
     {
         public string Version { get; set; }
+
+        /// <summary>
+        /// The program file, for a game client's executables.
+        /// </summary>
+        public string Path { get; set; }
     }
 }

@@ -16,7 +16,7 @@ namespace Brivavel.Most.Tests.Patch
                 Most.Patch.Model.Document document = Most.Patch.Storage.Document.Load(target);
                 foreach (Most.Patch.Model.Patch patch in Most.Patch.Storage.Patches.Load(patchPath))
                 {
-                    Engine.Patch(document, patch);
+                    Most.Patch.Engine.Patch(document, patch);
                 }
                 Most.Patch.Storage.Document.Save(document);
                 return XDocument.Load(target);

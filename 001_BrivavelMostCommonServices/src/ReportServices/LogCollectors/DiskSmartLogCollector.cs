@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Threading;
 using System.Management;
 using Talritra;
+using Exception = System.Exception;
 
 namespace Brivavel.Most.Common.Services.ReportServices.LogCollectors
 {

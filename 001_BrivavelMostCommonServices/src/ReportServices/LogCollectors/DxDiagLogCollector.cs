@@ -6,6 +6,8 @@ using System.Threading.Tasks;
 using Ionic.Zip;
 using Talritra.Extensions;
 using Talritra;
+using Exception = System.Exception;
+using Process = System.Diagnostics.Process;
 using Brivavel.Most.Common.Utilites;
 using System.Threading;
 

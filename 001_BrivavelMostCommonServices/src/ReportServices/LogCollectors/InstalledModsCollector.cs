@@ -1,5 +1,6 @@
 using Brivavel.Most.Common.Services;
 using Talritra;
+using Exception = System.Exception;
 using System;
 using System.Threading.Tasks;
 using System.Threading;

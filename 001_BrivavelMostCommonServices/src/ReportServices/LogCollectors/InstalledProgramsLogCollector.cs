@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Threading;
 using Microsoft.Win32;
 using Talritra;
+using Exception = System.Exception;
 
 namespace Brivavel.Most.Common.Services.ReportServices.LogCollectors
 {

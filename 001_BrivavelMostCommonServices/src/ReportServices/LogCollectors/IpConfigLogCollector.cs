@@ -4,6 +4,8 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Threading;
 using Talritra;
+using Exception = System.Exception;
+using Process = System.Diagnostics.Process;
 
 namespace Brivavel.Most.Common.Services.ReportServices.LogCollectors
 {

@@ -1,4 +1,5 @@
 using Talritra;
+using Exception = System.Exception;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -7,6 +7,7 @@ using File = System.IO.File;
 using Brivavel.Factory.Model;
 using Brivavel.Most.Engine.Model;
 using Talritra;
+using Exception = System.Exception;
 using Path = Talritra.Factory.Path;
 using Brivavel.Most.Modification.Factory.Model;
 

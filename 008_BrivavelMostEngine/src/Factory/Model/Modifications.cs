@@ -5,6 +5,7 @@ using Brivavel.Most.Engine.Model;
 using Brivavel.Most.Modification.Model;
 using Brivavel.Most.Configuration.Storage.Raw;
 using Talritra;
+using Exception = System.Exception;
 using Talritra.Factory;
 using Talritra.Storage;
 using Brivavel.Factory.Model;

@@ -90,11 +90,10 @@ namespace Brivavel.Most.Engine.Factory.Model
                                         node.InnerText = ExpectedPath;
 
                                         xml.Save(path);
-                                        
-                                        // Only the first mismatching Path is changed for each
-                                        // file.
-                                        break;
                                     }
+
+                                    // Only the first such Path is checked for each file.
+                                    break;
                                 }
                             }
                         }

@@ -9,6 +9,8 @@ using TransactionId = Brivavel.Most.Configuration.Factory.Transaction.Id;
 
 namespace Brivavel.Most.Engine.Factory.Model
 {
+    using Storage = Brivavel.Most.Configuration.Storage.Raw.Storage;
+
     /// <summary>
     /// Builds engine transactions from raw version entries; each raw kind maps to a generator that
     /// also updates the tracked file set so later entries see its effect.

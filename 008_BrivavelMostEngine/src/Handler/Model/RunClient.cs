@@ -11,6 +11,7 @@ using Clients = Brivavel.Most.Engine.Model.Clients;
 using Path = Talritra.Factory.Path;
 using TalritraClient = Brivavel.Most.Engine.Model.Client;
 using Process = System.Diagnostics.Process;
+using Exception = System.Exception;
 
 namespace Brivavel.Most.Engine.Handler.Model
 {
@@ -86,7 +87,7 @@ namespace Brivavel.Most.Engine.Handler.Model
         {
             try
             {
-                if (GameCenter.Executable.IsInstalled)
+                if (Talritra.GameCenter.Executable.IsInstalled)
                 {
                     // Starts without shutting this application down, so it stays open while the
                     // client installs.

@@ -76,21 +76,21 @@ namespace Brivavel.Most.Engine.Factory.Model.Install
                 if (transactions.Any(A => A.GetType().Equals(typeof(Brivavel.Most.Engine.Model.Unpack)) && ((Brivavel.Most.Engine.Model.Unpack)A).From == from) == false)
                 {
                     string path = "";
-                    if (file.Destination == TransactionDestination.TO_TANKS)
+                    if (file.Destination == TransactionDestination.mods_outside_version_folder)
                     {
                         // The parents of the mods and res mods folders are the game-side targets;
                         // unknown destinations fall back to the res mods folder.
                         path = Talritra.Factory.Path.Normalize(Directory.GetParent(modsPath).FullName);
                     }
-                    else if (file.Destination == TransactionDestination.TO_MODS)
+                    else if (file.Destination == TransactionDestination.mods_version_folder)
                     {
                         path = Talritra.Factory.Path.Normalize(modsPath);                        
                     }
-                    else if (file.Destination == TransactionDestination.TO_RES)
+                    else if (file.Destination == TransactionDestination.res_mods_outside_version_folder)
                     {
                         path = Talritra.Factory.Path.Normalize(Directory.GetParent(resModsPath).FullName);                        
                     }
-                    else if (file.Destination == TransactionDestination.TO_RES_MODS)
+                    else if (file.Destination == TransactionDestination.res_mods_version_folder)
                     {
                         path = Talritra.Factory.Path.Normalize(resModsPath);                        
                     }

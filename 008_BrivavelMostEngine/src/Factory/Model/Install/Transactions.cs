@@ -17,7 +17,7 @@ namespace Brivavel.Most.Engine.Factory.Model.Install
         public static Engine.Model.Transactions Generate(Engine.Model.Client client, CancellationToken cancellationToken)
         {
             var url = Host.Combine(client.Version);
-            var cachePath = Storage.Cache.Combine(client.Version);
+            var cachePath = Brivavel.Most.Configuration.Storage.Raw.Storage.Cache.Combine(client.Version);
             // These dereference client before the null-conditional check below, so client must not
             // be null here.
             var clientPath = client.Extensions.Path;

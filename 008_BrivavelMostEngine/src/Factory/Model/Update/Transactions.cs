@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Raw = Brivavel.Most.Configuration.Model.Raw;
+using Configurations = Brivavel.Most.Configuration.Model.Configurations;
 
 namespace Brivavel.Most.Engine.Factory.Model.Update
 {
@@ -60,7 +61,7 @@ namespace Brivavel.Most.Engine.Factory.Model.Update
                 var transactions = new Engine.Model.Transactions();
                 foreach (var item in Select(configurations, values))
                 {
-                    var path = Storage.Cache.Combine(item.Version);
+                    var path = Brivavel.Most.Configuration.Storage.Raw.Storage.Cache.Combine(item.Version);
                     var result = Transaction.Remove.Generate(null, path, 0, cancellationToken);
                     transactions.Append(result);
                 }
