@@ -59,7 +59,7 @@ namespace Brivavel.Most.DarkFlat
             FormKind kind = (FormKind)values[0];
             ItemStatus status = (ItemStatus)values[1];
 
-            return ( kind == FormKind.RadioButton ? RadioButtonIcons : CheckBoxIcons )[ IndexOf(status) ];
+            return ( kind == FormKind.OR ? RadioButtonIcons : CheckBoxIcons )[ IndexOf(status) ];
         }
 
         public object[] ConvertBack(object value, System.Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)

@@ -10,7 +10,7 @@ using MainWindowFactory = Brivavel.Most.DarkFlat.MainWindow.Factory;
 using ApplicationFactory = Brivavel.Most.DarkFlat.Application.Factory;
 using ApplicationStateProcessor = Brivavel.Most.DarkFlat.Application.Handler.StateProcessor;
 using ModificationsStateProcessor = Brivavel.Most.DarkFlat.Modifications.Handler.StateProcessor;
-using Brivavel.Most.Background.Application.Model;
+using static Brivavel.Most.Background.Application.Model;
 
 namespace Brivavel.Most.DarkFlat
 {

@@ -1,4 +1,3 @@
-using System.Context;
 using System.Windows;
 using System.Windows.Input;
 using Brivavel.Most.Engine.Model;

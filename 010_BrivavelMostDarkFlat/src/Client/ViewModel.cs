@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Context;
 using System.Runtime.CompilerServices;
 using Brivavel.Most.DarkFlat.Modifications.Installed;
 using Brivavel.Most.Engine.Model;

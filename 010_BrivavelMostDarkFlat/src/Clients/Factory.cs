@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Context;
 using BaseClients = Brivavel.Model.Raw.Clients;
 using BaseClient = Brivavel.Model.Raw.Client;
 using Brivavel;
@@ -33,17 +32,17 @@ namespace Brivavel.Most.DarkFlat.Clients
 			{
 				ActivateClient = new ActivateClient(),
 
-				AppendClient = new AppendClient
+				AppendClient = new Clients.Handler.AppendClient
 				{
 					Model = Context.View.Clients.Model
 				},
 
-				ExcludeClient = new ExcludeClient
+				ExcludeClient = new Clients.Handler.ExcludeClient
 				{
 					Model = Context.View.Clients.Model
 				},
 
-				RunClient = new RunClient
+				RunClient = new Clients.Handler.RunClient
 				{
 					Model = Context.View.Clients.Model
 				},

@@ -7,11 +7,11 @@ namespace Brivavel.Most.DarkFlat.Clients
 	{
 		public ActivateClient ActivateClient;
 
-		public AppendClient AppendClient;
+		public Handler.AppendClient AppendClient;
 		
-		public ExcludeClient ExcludeClient;
+		public Handler.ExcludeClient ExcludeClient;
 
-		public RunClient RunClient;
+		public Handler.RunClient RunClient;
 
 		/// <summary>
 		/// The handlers are kept as public fields and are filled in by Clients.Factory.Handler.

@@ -7,6 +7,8 @@ using Brivavel.Most.Engine.Model;
 
 namespace Brivavel.Most.DarkFlat.Configurations;
 
+using Client = Brivavel.Most.Engine.Model.Client;
+
 public static class Factory
 {
     /// <summary>

@@ -1,7 +1,6 @@
 namespace Brivavel.Most.DarkFlat.Groups
 {
 	using Brivavel.Most.DarkFlat.Modifications;
-	using Talritra.Language.Dictionary;
 	using System.Windows;
 	using System.Windows.Controls;
 	public partial class View

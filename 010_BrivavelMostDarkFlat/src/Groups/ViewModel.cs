@@ -90,7 +90,7 @@ namespace Brivavel.Most.DarkFlat.Groups
         {
             // Only the active group is refreshed; other groups keep their shown count until they
             // become active.
-            Active?.OnPropertyChanged(nameof(Modification.Model.Group.NewItemsCount));
+            Active?.OnPropertyChanged(nameof(Group.ViewModel.NewItemsCount));
         }
     }
 }

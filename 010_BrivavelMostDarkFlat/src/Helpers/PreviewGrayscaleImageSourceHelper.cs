@@ -3,6 +3,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Talritra;
 using Talritra.Control.Converters;
+using Exception = System.Exception;
 
 namespace Brivavel.Most.DarkFlat.Helpers
 {

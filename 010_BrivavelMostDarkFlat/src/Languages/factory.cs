@@ -1,5 +1,4 @@
 using Talritra.Control.Converters;
-using Talritra.Control.Extensions;
 using Brivavel.Most.DarkFlat.Properties;
 using System.Collections.Generic;
 using System.Windows.Media.Imaging;

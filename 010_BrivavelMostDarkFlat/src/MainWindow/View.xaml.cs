@@ -63,6 +63,8 @@ namespace Brivavel.Most.DarkFlat.MainWindow
             var view = Application.Factory.View();
             _stateProcessor = new Application.Handler.StateProcessor() { View = view };
             ApplicationView = view;
+            // The application view handed in is shown until a section takes its place.
+            Context = applicationView;
 
             // The tray is initialized before StateChanged is hooked, because that handler calls
             // into the tray service.

@@ -1,16 +1,16 @@
 using Brivavel.Extensions;
 using Brivavel.Model;
 using Brivavel.Model.Raw;
-using Brivavel.Most.Background.Modifications.Model;
+using static Brivavel.Most.Background.Modifications.Model;
 using Brivavel.Most.DarkFlat.Modifications.Handler;
 using Brivavel.Most.DarkFlat.Modifications.Status;
 using Brivavel.Most.Engine.Model;
 using Brivavel.Most.Modification.Install;
-using Brivavel.Most.Web.Engine;
 using Talritra.Extensions;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Files = Brivavel.Model.Files;
 
 
 namespace Brivavel.Most.DarkFlat.Modifications
@@ -86,10 +86,10 @@ namespace Brivavel.Most.DarkFlat.Modifications
             }
 
             // The second pass, with the false flag, runs after the expected files are filled in
-            // and can only clear an Outdated result from the first.
+            // and can only clear an Unknown result from the first.
             Model metrics1 = isReadOnly ? Default : Brivavel.Most.Modification.Install.Factory.State(model?.Selected, model?.Actual, hashCodeRules, names, cachePath, false);
 
-            if (metrics0.State == Model.States.Outdated && metrics1.State != Model.States.Outdated)
+            if (metrics0.State == Model.States.Unknown && metrics1.State != Model.States.Unknown)
             {
                 metrics0.State = metrics1.State;
             }
@@ -100,11 +100,11 @@ namespace Brivavel.Most.DarkFlat.Modifications
         }
 
         /// <summary>
-        /// Outdated maps to Continue; every other state maps to Install.
+        /// Unknown (nothing to do) maps to Continue; every other state maps to Install.
         /// </summary>
         private static States GetStatesFromMetrics(Model metrics)
         {
-            if (metrics.State == Model.States.Outdated)
+            if (metrics.State == Model.States.Unknown)
             {
                 return States.Continue;
             }
@@ -125,7 +125,7 @@ namespace Brivavel.Most.DarkFlat.Modifications
                 .SelectMany(x => x.Package)
                 .Select(package => package.Transaction)
                 .Select(transition => model.Client?.Transactions?.PathFromIndex(transition))
-                .Where(path => model.Client.Transactions.DestinationOf(path) == Brivavel.Most.Modification.Model.TransactionDestination.Mods)
+                .Where(path => model.Client.Transactions.DestinationOf(path) == Brivavel.Most.Modification.Model.TransactionDestination.mods_outside_version_folder)
                 .Select(path => Path.GetFileNameWithoutExtension(path))
                 .Distinct();
         }

@@ -14,13 +14,10 @@ using Brivavel.Model.Raw;
 using Brivavel.Most.Background;
 using Brivavel.Most.Background.Modifications;
 using Brivavel.Most.CAT;
-using Brivavel.Most.Common.Extensions;
 using Brivavel.Most.Configuration.Storage.Raw;
-using Brivavel.Most.DarkFlat.Commands;
+using static Brivavel.Most.DarkFlat.Commands;
 using Brivavel.Most.DarkFlat.Helpers;
-using Brivavel.Most.DarkFlat.Modifications.Item.Exceptions;
 using Brivavel.Most.Engine.Model;
-using Brivavel.Most.Engine.Repository;
 using Brivavel.Most.Modification.Install;
 using Talritra.CAT;
 using Talritra.Extensions;
@@ -261,8 +258,8 @@ public partial class View : System.Windows.Controls.UserControl
                 this.progressRing.IsIndeterminate = false;
                 try
                 {
-                    Storage.Cache.Videos.Init();
-                    path = await Talritra.Factory.Video.GetVideoAsync(item.Movie, Storage.Cache.Videos.Path, new System.Progress<double>(OnDownloadProgressChanged), _downloadToken.Token);
+                    Configuration.Storage.Raw.Storage.Cache.Videos.Init();
+                    path = await Talritra.Factory.Video.GetVideoAsync(item.Movie, Configuration.Storage.Raw.Storage.Cache.Videos.Path, new System.Progress<double>(OnDownloadProgressChanged), _downloadToken.Token);
                 }
                 catch (OperationCanceledException)
                 {
@@ -615,7 +612,7 @@ public partial class View : System.Windows.Controls.UserControl
             {
                 this.SelectedModsList.Items.SortDescriptions
                     .Add(new SortDescription(
-                        nameof(Brivavel.Most.DarkFlat.Modifications.Installed.Item.ViewModel.Type), 
+                        nameof(Brivavel.Most.DarkFlat.Modifications.Installed.Group.ViewModel.Type), 
                         ListSortDirection.Ascending));
             }
             UpdateOtherFilesControl(hasUnidentifiedFiles, hasModifiedFiles);

@@ -11,7 +11,7 @@ namespace Brivavel.Most.DarkFlat.Modifications
     public static class Commands
     {
         public static ICommand InstallModifications { get; } = new Install();
-        public static ICommand UninstallModifications { get; } = new Uninstall();
+        public static ICommand UninstallModifications { get; } = new Command.Uninstall();
         public static ICommand SelectModifications { get; } = new Select();
         public static ICommand DeselectModifications { get; } = new Deselect();
         public static ICommand CopyModificationsToClipboard { get; } = new CopyToClipboard();

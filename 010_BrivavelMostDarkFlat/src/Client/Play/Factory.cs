@@ -1,9 +1,8 @@
 using System;
-using System.Context;
 using Brivavel.Most.Common.Enums.States;
 using Brivavel.Most.DarkFlat.Client.Play.Handler;
 using Brivavel.Most.Engine.Model;
-using Brivavel.Most.Background.Configurations.Model;
+using static Brivavel.Most.Background.Configurations.Model;
 using BaseClients = Brivavel.Model.Raw.Clients;
 using BaseStates = Brivavel.Most.Background.Configurations.Model.States;
 
@@ -30,7 +29,7 @@ namespace Brivavel.Most.DarkFlat.Client.Play
 
 		/// <summary>
 		/// The status stays at its default unless the configurations are downloaded and both
-		/// version strings are non-empty. An empty client always gives None.
+		/// version strings are non-empty. An empty client always gives InstallClient.
 		/// </summary>
 		private static Common.Enums.States.ClientPlayStatus Status(Engine.Model.Client model)
 		{
@@ -43,7 +42,7 @@ namespace Brivavel.Most.DarkFlat.Client.Play
 				if (model != null && state is States.Downloaded)
 				{
 					if (model.IsEmpty)
-						return ClientPlayStatus.None;
+						return ClientPlayStatus.InstallClient;
 
 					if (model.Version is string clientVersion && !string.IsNullOrEmpty(clientVersion)
 						&& model.Configuration?.Version is string configurationVersion && !string.IsNullOrEmpty(configurationVersion))
@@ -54,11 +53,11 @@ namespace Brivavel.Most.DarkFlat.Client.Play
 						int version = Talritra.Version.Compare(clientVersion, configurationVersion);
 
 						if (version > 0)
-							result = ClientPlayStatus.Higher;
+							result = ClientPlayStatus.NoSuitable;
 						else if (version < 0)
-							result = ClientPlayStatus.Lower;
+							result = ClientPlayStatus.Obsolete;
 						else
-							result = ClientPlayStatus.Equally;
+							result = ClientPlayStatus.Play;
 					}
 				}
 			}

@@ -44,12 +44,12 @@ namespace Brivavel.Most.DarkFlat.Client.Play
 
 		private void OnSwitchClick(object sender, System.Windows.RoutedEventArgs e)
 		{
-			// Clicking toggles only between Equally and Unequally, so after one click any other
-			// status becomes Equally.
-			if (ViewModel.Status is ClientPlayStatus.Equally)
-				ViewModel.Status = ClientPlayStatus.Unequally;
+			// Clicking toggles only between Play and PlayWithoutMods, so after one click any other
+			// status becomes Play.
+			if (ViewModel.Status is ClientPlayStatus.Play)
+				ViewModel.Status = ClientPlayStatus.PlayWithoutMods;
 			else
-				ViewModel.Status = ClientPlayStatus.Equally;
+				ViewModel.Status = ClientPlayStatus.Play;
 		}
 	}
 }

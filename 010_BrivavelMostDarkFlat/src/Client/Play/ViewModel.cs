@@ -1,4 +1,3 @@
-using System.Context;
 using Brivavel.Most.Common.Enums.States;
 using Brivavel.Most.Engine.Model;
 using Talritra.Application.ViewModel;
@@ -29,9 +28,9 @@ namespace Brivavel.Most.DarkFlat.Client.Play
 		/// application culture. The result is null whenever any link in the chain is missing.
 		/// </summary>
 		public string ExpectedDate
-			=> Model?.Configuration?.Releases?.ExpectedDate(Model?.Realm)?.ToLocalTime()?.ToString(Talritra.Application.Language.Culture.DateTimeFormat.LongDatePattern, Talritra.Application.Language.Culture);
+			=> Model?.Configuration?.Releases?.ExpectedDate(Model?.Realm).ToLocalTime().ToString(Talritra.Application.Language.Culture.DateTimeFormat.LongDatePattern, Talritra.Application.Language.Culture);
 
 		public string ExpectedTime
-			=> Model?.Configuration?.Releases?.ExpectedDate(Model?.Realm)?.ToLocalTime()?.ToString(Talritra.Application.Language.Culture.DateTimeFormat.ShortTimePattern, Talritra.Application.Language.Culture);
+			=> Model?.Configuration?.Releases?.ExpectedDate(Model?.Realm).ToLocalTime().ToString(Talritra.Application.Language.Culture.DateTimeFormat.ShortTimePattern, Talritra.Application.Language.Culture);
 	}
 }

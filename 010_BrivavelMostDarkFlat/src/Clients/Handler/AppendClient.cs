@@ -32,7 +32,7 @@ namespace Brivavel.Most.DarkFlat.Clients.Handler
 			if (dialog.ShowDialog() == true &&
 				Engine.Factory.Model.Client.Add(this.Model, dialog.SelectedPath) == null)
 			{
-				MessageBox.Show(Resource.Format("Most.Client.Error.NoClient.Format", dialog.SelectedPath), Resource.Message("Most.Client.Append.Title.Message"));
+				System.Windows.MessageBox.Show(Resource.Format("Most.Client.Error.NoClient.Format", dialog.SelectedPath), Resource.Message("Most.Client.Append.Title.Message"));
 			}
 
 			// The path is remembered after every run, including cancel and a failed add.

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Brivavel.Most.DarkFlat.Commands;
+using static Brivavel.Most.DarkFlat.Commands;
 
 namespace Brivavel.Most.DarkFlat.Clients.Status
 {

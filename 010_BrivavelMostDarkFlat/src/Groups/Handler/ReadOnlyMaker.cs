@@ -11,6 +11,8 @@ using States = Brivavel.Most.Background.Modifications.Model.States;
 
 namespace Brivavel.Most.DarkFlat.Groups.Handler
 {
+    using Client = Brivavel.Most.Engine.Model.Client;
+
     /// <summary>
     /// Управляет состоянием <see cref="Group"/>
     /// </summary>

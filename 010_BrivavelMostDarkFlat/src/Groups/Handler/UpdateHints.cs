@@ -8,6 +8,8 @@ using System.Runtime.CompilerServices;
 
 namespace Brivavel.Most.DarkFlat.Groups.Handler
 {
+    using Client = Brivavel.Most.Engine.Model.Client;
+
     /// <summary>
     /// Управляет подсказками
     /// </summary>

@@ -10,7 +10,6 @@ using Brivavel.Most.DarkFlat.MainWindow.Services.NavigationService;
 using Brivavel.Most.DarkFlat.MainWindow.Services.Report;
 using Brivavel.Most.DarkFlat.Modifications;
 using Brivavel.Most.Engine.Services;
-using Brivavel.Most.Settings.Data.Services;
 using Microsoft.Extensions.DependencyInjection;
 using Handlers=Brivavel.Most.DarkFlat.Modifications.Handlers;
 using SettingsViewModel = Brivavel.Most.Settings.Settings.ViewModel;
@@ -69,7 +68,7 @@ public static class ServiceLocatorExtension
         services.AddSingleton<Handlers>();
         services.AddSingleton<Modifications.Handler.StateProcessor>();
         services.AddSingleton<Modifications.View>();
-        services.AddSingleton<Model.Raw.MediaPlayer>();
+        services.AddSingleton<Brivavel.Model.Raw.MediaPlayer>();
         
         // A later registration for the same type wins on a single GetService call, so this
         // factory, which attaches the view, replaces the plain registration above.
@@ -88,7 +87,7 @@ public static class ServiceLocatorExtension
 
             services.AddTransient<SettingsViewModel>();
             services.AddSingleton<Factory>();
-            services.AddTransient<Settings.Information.ViewModel>();
+            services.AddTransient<Brivavel.Most.Settings.Information.ViewModel>();
         }
         
         

@@ -12,6 +12,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using Window = System.Windows.Window;
+using Exception = System.Exception;
 
 namespace Brivavel.Most.DarkFlat.MainWindow.ViewModels
 {
@@ -149,7 +150,7 @@ namespace Brivavel.Most.DarkFlat.MainWindow.ViewModels
             try
             {
                 // Manual checks pass forceRecheck. Errors are logged and not shown.
-                _modAutoUpdateService.RunUpdateCheck(forceRecheck: true);
+                _modAutoUpdateService.RunUpdateCheck(isManualCheck: true);
             }
             catch (Exception ex)
             {

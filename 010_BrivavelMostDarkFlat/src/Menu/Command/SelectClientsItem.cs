@@ -1,4 +1,4 @@
-using Brivavel.Most.Background.Configurations.Model;
+using static Brivavel.Most.Background.Configurations.Model;
 using Talritra;
 using System;
 using System.Windows.Input;
@@ -9,10 +9,9 @@ namespace Brivavel.Most.DarkFlat.Menu.Command
         : ICommand
     {
         /// <summary>
-        /// CanExecute needs State to equal all three flags at once; any one of them alone is not
-        /// enough.
+        /// CanExecute needs the configurations to be done.
         /// </summary>
-        private const States expected = States.Scanning | States.Configuring | States.Ready;
+        private const States expected = States.Done;
 
         public Boolean CanExecute(Object parameter)
         {

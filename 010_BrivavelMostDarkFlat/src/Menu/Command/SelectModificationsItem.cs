@@ -1,4 +1,4 @@
-using Brivavel.Most.Background.Configurations.Model;
+using static Brivavel.Most.Background.Configurations.Model;
 using Brivavel.Most.DarkFlat.Modifications;
 using Brivavel.Most.Engine.Model;
 using Talritra;
@@ -7,10 +7,12 @@ using System.Windows.Input;
 
 namespace Brivavel.Most.DarkFlat.Menu.Command
 {
+    using Client = Brivavel.Most.Engine.Model.Client;
+
     public class SelectModificationsItem
         : ICommand
     {
-        private const States expected = States.Scanning | States.Configuring | States.Ready;
+        private const States expected = States.Done;
 
         public Boolean CanExecute(Object parameter)
         {
@@ -20,9 +22,9 @@ namespace Brivavel.Most.DarkFlat.Menu.Command
             Boolean hasConfiguration = client?.Configuration != null;
             Boolean hasModifications = client?.Modifications != null;
             Boolean frozen = (Context.View).Modifications.IsFrozen;
-            // Unlike the Clients and Settings items, any one of the three flags is enough here.
-            // The active client also needs a configuration and modifications.
-            Boolean result = (state & expected) != 0 && hasClient && hasConfiguration && hasModifications && !frozen;
+            // As for the Clients and Settings items, the configurations must be done. The active
+            // client also needs a configuration and modifications.
+            Boolean result = state == expected && hasClient && hasConfiguration && hasModifications && !frozen;
 
             Logger.Log($"[Menu:Modifications] {result} (Configurations.State. Expected: {expected}. Actual: {state}. Client: {hasClient}. Configuration: {hasConfiguration}. Modifications: {hasModifications}. Frozen: {frozen})");
 

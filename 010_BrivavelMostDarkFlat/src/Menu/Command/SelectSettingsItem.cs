@@ -1,4 +1,4 @@
-using Brivavel.Most.Background.Configurations.Model;
+using static Brivavel.Most.Background.Configurations.Model;
 using Brivavel.Most.Engine.Model;
 using Talritra;
 using System;
@@ -6,10 +6,12 @@ using System.Windows.Input;
 
 namespace Brivavel.Most.DarkFlat.Menu.Command
 {
+    using Client = Brivavel.Most.Engine.Model.Client;
+
     public class SelectSettingsItem
         : ICommand
     {
-        private const States expected = States.Scanning | States.Configuring | States.Ready;
+        private const States expected = States.Done;
 
         public Boolean CanExecute(Object parameter)
         {

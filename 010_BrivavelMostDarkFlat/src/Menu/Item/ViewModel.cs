@@ -4,6 +4,7 @@ using Talritra.Application.Model;
 using System;
 using System.ComponentModel;
 using System.Windows;
+using Language = Talritra.Application.Language;
 
 namespace Brivavel.Most.DarkFlat.Menu.Item
 {
@@ -96,7 +97,7 @@ namespace Brivavel.Most.DarkFlat.Menu.Item
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsActive)));
         }
 
-        private void OnLanguageChanged(object sender, Language e)
+        private void OnLanguageChanged(object sender, Talritra.Application.Model.Language e)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Name)));
         }

@@ -6,6 +6,8 @@ using System.Windows.Input;
 using System.Windows.Navigation;
 using Brivavel.Most.DarkFlat.Modifications.Item;
 using Talritra;
+using Exception = System.Exception;
+using Process = System.Diagnostics.Process;
 
 namespace Brivavel.Most.DarkFlat.Modifications.Description;
 

@@ -8,6 +8,8 @@ using States = Brivavel.Most.Background.Configurations.Model.States;
 
 namespace Brivavel.Most.DarkFlat.Modifications.Handler
 {
+    using Client = Brivavel.Most.Engine.Model.Client;
+
     /// <summary>
     /// Rebuilds the modification item list when the language, group, configuration state, model or
     /// active client changes.

@@ -5,6 +5,8 @@ using Brivavel.Most.Engine.Model;
 
 namespace Brivavel.Most.DarkFlat.Modifications.Handler
 {
+    using Client = Brivavel.Most.Engine.Model.Client;
+
     /// <summary>
     /// Asks a yes/no question before uninstalling from a client.
     /// </summary>

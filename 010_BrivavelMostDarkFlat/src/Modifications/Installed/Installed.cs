@@ -648,7 +648,7 @@ namespace Brivavel.Most.DarkFlat.Modifications.Installed.Group
 
     /// <summary>
     /// The type is parsed from Name once and cached. A name that is not an enum member maps to
-    /// Type.Unknown.
+    /// Type.Other.
     /// </summary>
     public Type Type
     {
@@ -662,7 +662,7 @@ namespace Brivavel.Most.DarkFlat.Modifications.Installed.Group
           }
           else
           {
-            _type = Type.Unknown;
+            _type = Type.Other;
           }
         }
 
@@ -877,7 +877,7 @@ namespace Brivavel.Most.DarkFlat.Modifications.Installed.Files
 namespace Brivavel.Most.DarkFlat.Modifications.Handler
 {
   using Brivavel.Model;
-  using Brivavel.Most.Background.Modifications.Model;
+  using static Brivavel.Most.Background.Modifications.Model;
   using Brivavel.Most.DarkFlat.Clients.Handler;
   using Brivavel.Most.Engine.Model;
   using Talritra.Application.Handler;
@@ -898,12 +898,12 @@ namespace Brivavel.Most.DarkFlat.Modifications.Handler
 
       Bindings = new List<CommandBinding>()
       {
-        new CommandBinding(DarkFlat.Commands.InstallModifications, OnInstall),
-        new CommandBinding(DarkFlat.Commands.UninstallModifications, OnUninstall),
-        new CommandBinding(DarkFlat.Commands.SelectModifications, OnSelect),
-        new CommandBinding(DarkFlat.Commands.DeselectModifications, OnDeselect, CanDeselect),
-        new CommandBinding(DarkFlat.Commands.CopyModificationsToClipboard, OnCopyModificationsToClipboard),
-        new CommandBinding(DarkFlat.Commands.ContinueModifications, OnContinue)
+        new CommandBinding(DarkFlat.Modifications.Commands.InstallModifications, OnInstall),
+        new CommandBinding(DarkFlat.Modifications.Commands.UninstallModifications, OnUninstall),
+        new CommandBinding(DarkFlat.Modifications.Commands.SelectModifications, OnSelect),
+        new CommandBinding(DarkFlat.Modifications.Commands.DeselectModifications, OnDeselect, CanDeselect),
+        new CommandBinding(DarkFlat.Modifications.Commands.CopyModificationsToClipboard, OnCopyModificationsToClipboard),
+        new CommandBinding(DarkFlat.Modifications.Commands.ContinueModifications, OnContinue)
       };
     }
 

@@ -16,9 +16,10 @@ using Brivavel.Most.Modification.Model;
 
 using Talritra;
 using Talritra.Application;
-using Talritra.Resources;
+using static Talritra.Resources;
 
 using FormKind = Brivavel.Most.Configuration.Model.Raw.Item.FormKind;
+using Exception = System.Exception;
 
 namespace Brivavel.Most.DarkFlat.Modifications.Item
 {
@@ -105,7 +106,7 @@ namespace Brivavel.Most.DarkFlat.Modifications.Item
 			viewModel.Hyperlink=hyperlink;
 
 			// Previews are looked up in the shared cache folder.
-			viewModel.Preview=Storage.Cache.Combine("Shared", preview);
+			viewModel.Preview=Configuration.Storage.Raw.Storage.Cache.Combine("Shared", preview);
 			return viewModel;
 		}
 
@@ -391,7 +392,7 @@ namespace Brivavel.Most.DarkFlat.Modifications.Item
 				{
 					ItemStatus status=child.Status;
 
-					if (child.Kind==FormKind.Exclusive)
+					if (child.Kind==FormKind.OR)
 					{
 						if (child.IsEnabled)
 						{
@@ -433,7 +434,7 @@ namespace Brivavel.Most.DarkFlat.Modifications.Item
 		private void UncheckOr(ViewModel excludeItem=null)
 		{
 			foreach (ViewModel child in this)
-				if ((child.Kind==FormKind.Exclusive)&&(child!=excludeItem))
+				if ((child.Kind==FormKind.OR)&&(child!=excludeItem))
 				{
 					child.Status=ItemStatus.Unchecked;
 					child.IsChecked=false;
@@ -448,7 +449,7 @@ namespace Brivavel.Most.DarkFlat.Modifications.Item
 		/// </summary>
 		private void UpdateParentStatus()
 		{
-			if (Kind==FormKind.Exclusive)
+			if (Kind==FormKind.OR)
 				Parent?.UncheckOr(this);
 
 			Parent?.UpdateStatus();
@@ -480,7 +481,7 @@ namespace Brivavel.Most.DarkFlat.Modifications.Item
 					break;
 				}
 				else
-				if (child.Kind==FormKind.Exclusive)
+				if (child.Kind==FormKind.OR)
 				{
 					++exclusiveItemsCount;
 					if (child.Status!=ItemStatus.Unchecked)
@@ -519,7 +520,7 @@ namespace Brivavel.Most.DarkFlat.Modifications.Item
 			// Changes move up the tree until a level's status stays the same.
 			if (status!=Status)
 			{
-				if (Kind==FormKind.Exclusive)
+				if (Kind==FormKind.OR)
 					Parent?.UncheckOr(this);
 
 				Parent?.UpdateStatus();

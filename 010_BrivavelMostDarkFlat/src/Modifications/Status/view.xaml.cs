@@ -3,22 +3,15 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Brivavel.Most.Background;
-using Brivavel.Most.CAT.Context;
+using static Brivavel.Most.CAT.Context;
 using Brivavel.Most.Configuration;
 using Brivavel.Most.Configuration.Model;
 using Brivavel.Most.Engine;
-using Brivavel.Most.Engine.Client;
-using Brivavel.Most.Engine.Client.Modification;
-using Brivavel.Most.Engine.Client.Modification.Install;
-using Brivavel.Most.Engine.Modification;
 using Brivavel.Most.Modification;
-using Brivavel.Most.Modification.Download;
 
 using Talritra;
 using Talritra.Application;
 using Talritra.Control;
-using Talritra.Log;
-using Talritra.Progress;
 
 
 namespace Brivavel.Most.DarkFlat.Modifications.Status

@@ -7,7 +7,7 @@ using Brivavel.Most.Background.Modifications;
 using Brivavel.Most.Modification.Install;
 
 using Talritra;
-using Talritra.Resources;
+using static Talritra.Resources;
 
 
 namespace Brivavel.Most.DarkFlat.Modifications.Status
@@ -22,10 +22,10 @@ namespace Brivavel.Most.DarkFlat.Modifications.Status
 			/// The resource key selects a format string; the value fills its first placeholder.
 			/// </summary>
 			private static string Message(string key, long value)
-				=> string.Format(StringFormat.Message(key), value);
+				=> string.Format(Talritra.Resources.Message(key), value);
 
 			private static string Message(string key, long value1, string value2)
-				=> string.Format(StringFormat.Message(key), value1, value2);
+				=> string.Format(Talritra.Resources.Message(key), value1, value2);
 
 			/// <summary>
 			/// Builds one summary line from non-zero counters in a fixed order: add, remove,

@@ -1,5 +1,4 @@
 using System;
-using System.Context;
 using System.Globalization;
 using Brivavel.Most.Common.Enums.States;
 using Brivavel.Most.Common.Services.StatesService;

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using Brivavel.Most.Background;
-using Brivavel.Most.Background.GameCenter.Model;
 using Talritra.Control;
 using Talritra.Control.ViewModel;
 

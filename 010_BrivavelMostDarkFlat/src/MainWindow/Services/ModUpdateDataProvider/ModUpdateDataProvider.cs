@@ -127,7 +127,7 @@ public class ModUpdateDataProvider : IModUpdateDataProvider
                             {
                                 // Текущая версия клиента меньше требуемой для модификаций
                                 // Меняем статус "Play" на "Настройка модификаций"
-                                await SwichPlayStatusWithCheck(currentPlayStatus, ClientPlayStatus.InstallModifications, cancellationToken);
+                                await SwichPlayStatusWithCheck(currentPlayStatus, ClientPlayStatus.Obsolete, cancellationToken);
                                 return allUpdates;
 
                             }
@@ -135,7 +135,7 @@ public class ModUpdateDataProvider : IModUpdateDataProvider
                             {
                                 // Текущая версия клиента больше требуемой для модификаций
                                 // Меняем статус "Play" на "Версия отличается от необходимой"
-                                await SwichPlayStatusWithCheck(currentPlayStatus, ClientPlayStatus.WrongVersion, cancellationToken);
+                                await SwichPlayStatusWithCheck(currentPlayStatus, ClientPlayStatus.NoSuitable, cancellationToken);
                                 return allUpdates;
                             }
                             else
@@ -233,7 +233,7 @@ public class ModUpdateDataProvider : IModUpdateDataProvider
         cancellationToken.ThrowIfCancellationRequested();
 
         var loader = new ObservableLoader();
-        var model = new Model();
+        var model = new Background.Configurations.Model();
         var completionSource = new TaskCompletionSource<Brivavel.Most.Configuration.Model.Configurations>();
 
         // Cancelling the token completes the task even if the loader is still running. The loader
@@ -294,18 +294,18 @@ public class ModUpdateDataProvider : IModUpdateDataProvider
         try
         {
             // The Play view is read on the WPF dispatcher thread. Any failure, including the
-            // absence of Application.Current, returns None, which then counts as different from
+            // absence of Application.Current, returns Unknown, which then counts as different from
             // every real status.
             return await System.Windows.Application.Current.Dispatcher.InvokeAsync(() =>
             {
                 var playView = AppContext.GetView()?.Modifications?.Status?.Play;
-                return playView?.ViewModel?.Status ?? ClientPlayStatus.None;
+                return playView?.ViewModel?.Status ?? ClientPlayStatus.Unknown;
             }).Task.ConfigureAwait(false);
         }
         catch (Exception ex)
         {
             _logger.LogError($"Ошибка при получении текущего статуса Play: {ex.Message}");
-            return ClientPlayStatus.None;
+            return ClientPlayStatus.Unknown;
         }
     }
 
@@ -400,7 +400,7 @@ public class ModUpdateDataProvider : IModUpdateDataProvider
             
             // Очищаем кэш конфигураций перед переключением версии
             // Это нужно, чтобы при перезагрузке конфигураций они не были взяты из кэша старой версии
-            Storage.Cache.Clear();
+            Configuration.Storage.Raw.Storage.Cache.Clear();
             _logger.Log("Кэш конфигураций очищен.");
 
             // Устанавливаем новую предпочтительную версию
@@ -541,7 +541,7 @@ public class ModUpdateDataProvider : IModUpdateDataProvider
             };
 
             // Completed is attached before Run, so a synchronous completion still sets the result.
-            updateLoader.Run(localConfig, new Model(), model);
+            updateLoader.Run(localConfig, new Background.Configurations.Model(), model);
 
             var installSuccess = await completionSource.Task.ConfigureAwait(false);
 
@@ -609,7 +609,7 @@ public class ModUpdateDataProvider : IModUpdateDataProvider
         {
             // Each subdirectory of the ".Cache" folder is treated as one locally cached
             // configuration version.
-            var path = Talritra.Factory.Path.Combine(Storage.Path, ".Cache");
+            var path = Talritra.Factory.Path.Combine(Configuration.Storage.Raw.Storage.Path, ".Cache");
             _logger.Log($"Путь для поиска локальных версий: {path}");
             
             if (string.IsNullOrEmpty(path) || !System.IO.Directory.Exists(path))

@@ -1,13 +1,11 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Brivavel.Most.DarkFlat.Controls;
 
-using Talritra.Resources;
+using static Talritra.Resources;
 
 namespace Brivavel.Most.DarkFlat.Modifications.Status.Install
 {
-	using Controls;
 
 	public partial class View: UserControl
 	{

@@ -1,9 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Brivavel.Most.DarkFlat.Controls;
 
-using Talritra.Resources;
+using static Talritra.Resources;
 
 
 namespace Brivavel.Most.DarkFlat.Modifications.Status.Install.Failed
