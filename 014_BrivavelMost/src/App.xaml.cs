@@ -16,6 +16,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using ConfigurationStorage = Brivavel.Most.Configuration.Storage.Raw.Storage;
+using Exception = System.Exception;
 
 namespace Brivavel.Most
 {
@@ -132,7 +133,7 @@ namespace Brivavel.Most
                 if (_logger != null)
                     _logger.Log("Ошибка при инициализации приложения", ex);
                 else
-                    MessageBox.Show(ex.Message);
+                    System.Windows.MessageBox.Show(ex.Message);
             }
         }
 
