@@ -8,7 +8,6 @@ using Brivavel.Most.Common.Services.AutoupdateServise;
 
 using MainWindowFactory = Brivavel.Most.DarkFlat.MainWindow.Factory;
 using ApplicationFactory = Brivavel.Most.DarkFlat.Application.Factory;
-using ApplicationStateProcessor = Brivavel.Most.DarkFlat.Application.Handler.StateProcessor;
 using ModificationsStateProcessor = Brivavel.Most.DarkFlat.Modifications.Handler.StateProcessor;
 using static Brivavel.Most.Background.Application.Model;
 
@@ -21,21 +20,19 @@ namespace Brivavel.Most.DarkFlat
         private CurrentApplication _currentApp => ServiceLocator.GetService<CurrentApplication>();
 
         /// <summary>
-        /// The four services are resolved first and passed in, so they must be registered before a
+        /// The three services are resolved first and passed in, so they must be registered before a
         /// view is built.
         /// </summary>
         public View(Model model)
         {
             var mainWindowFactory = ServiceLocator .GetService<MainWindowFactory>();
             var settingsService = ServiceLocator .GetService<ISettingsService>();
-            var applicationStateProcessor = ServiceLocator .GetService<ApplicationStateProcessor>();
             var modificationsStateProcessor = ServiceLocator .GetService<ModificationsStateProcessor>();
 
+            // The one application view: the main window shows it, and the Handler binds its state
+            // processor to it.
             this.Application = ApplicationFactory.View();
 
-            // The state processor gets its own application view, separate from the one handed to
-            // the main window.
-            applicationStateProcessor.View = ApplicationFactory.View();
             _currentApp.MainWindow.Window = this.MainWindow = mainWindowFactory.View(
                 model .MainWindow,
                 settingsService,
@@ -44,9 +41,6 @@ namespace Brivavel.Most.DarkFlat
             );
 
             this.Clients = Brivavel.Most.DarkFlat.Clients.Factory.View(model.Clients);
-            // Application is replaced here, so after construction it no longer refers to the
-            // instance given to the main window.
-            this.Application = ApplicationFactory.View();
             this.Configurations = Brivavel.Most.DarkFlat.Configurations.Factory.View();
             this.Modifications = Brivavel.Most.DarkFlat.Modifications.Factory.View(model.MediaPlayer);
             // Settings reads Clients.Model, so clients must be created first.

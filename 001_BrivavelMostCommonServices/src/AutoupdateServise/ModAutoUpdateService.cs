@@ -182,6 +182,8 @@ namespace Brivavel.Most.Common.Services.AutoupdateServise
         {
             try
             {
+                // The manual check is started from the tray, so its answer appears there.
+                Talritra.ServiceLocator.GetService<TrayService.ITrayService>().ShowNotification("Проверка обновлений", message);
                 await Task.CompletedTask;
             }
             catch (Exception ex)

@@ -24,7 +24,6 @@ namespace Brivavel.Most.DarkFlat.MainWindow
     public partial class View
     {
         private readonly ITrayService _trayService;
-        private readonly Application.Handler.StateProcessor _stateProcessor;
         private readonly ISettingsService _settingsService;
         private readonly Common.Services.ReportServices.IReportRunnerService _reportRunnerService;
         private readonly StateProcessor _stateInstall;
@@ -42,10 +41,11 @@ namespace Brivavel.Most.DarkFlat.MainWindow
             _stateInstall = stateInstall;
             _trayService = trayService;
 
-            // Auto-update and navigation come from ServiceLocator; the other services arrive as
-            // parameters.
+            // Auto-update, navigation and the report runner come from ServiceLocator; the other
+            // services arrive as parameters.
             var autoUpdateService = ServiceLocator.GetService<Common.Services.AutoupdateServise.IModAutoUpdateService>();
             var navigationService = ServiceLocator.GetService<Common.Services.NavigationService.INavigationService>();
+            _reportRunnerService = ServiceLocator.GetService<Common.Services.ReportServices.IReportRunnerService>();
 
             MainViewModel = new MainWindowViewModel(
                 this, // Передаем себя
@@ -60,9 +60,7 @@ namespace Brivavel.Most.DarkFlat.MainWindow
             // ViewModel setter.
             DataContext = MainViewModel;
 
-            var view = Application.Factory.View();
-            _stateProcessor = new Application.Handler.StateProcessor() { View = view };
-            ApplicationView = view;
+            ApplicationView = applicationView;
             // The application view handed in is shown until a section takes its place.
             Context = applicationView;
 

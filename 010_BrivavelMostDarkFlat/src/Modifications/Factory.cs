@@ -32,16 +32,17 @@ namespace Brivavel.Most.DarkFlat.Modifications
         public static Handlers Handler()
         {
             var view = Context.View.Modifications;
+            // The program's one state processor, which the main window was handed, is the one
+            // bound to the view.
+            var stateProcessor = Talritra.ServiceLocator.GetService<StateProcessor>();
+            stateProcessor.View = view;
+            stateProcessor.Configurations = Context.View.Configurations;
 
             return new()
             {
                 Selector = new Selector(),
 
-                StateProcessor = new StateProcessor()
-                {
-                    View = view,
-                    Configurations = Context.View.Configurations
-                },
+                StateProcessor = stateProcessor,
 
                 Install = new Install()
                 {
@@ -100,17 +101,17 @@ namespace Brivavel.Most.DarkFlat.Modifications
         }
 
         /// <summary>
-        /// Unknown (nothing to do) maps to Continue; every other state maps to Install.
+        /// Unknown (nothing to do) maps to Normal; every other state maps to Modified.
         /// </summary>
         private static States GetStatesFromMetrics(Model metrics)
         {
             if (metrics.State == Model.States.Unknown)
             {
-                return States.Continue;
+                return States.Normal;
             }
             else
             {
-                return States.Install;
+                return States.Modified;
             }
         }
 

@@ -233,6 +233,8 @@ namespace Brivavel.Most.Settings.Information
             ReportStatus = "Подготовка отчета...";
             ReportProgress = 0;
             Common.PercentageProgress = 0;
+            // Held while this report runs; cancelling it keeps the wave hidden.
+            _cancellationTokenSource = new System.Threading.CancellationTokenSource();
             
             // Получаем TrayService для отправки нотификации
             _trayService = ServiceLocator.GetService<ITrayService>();
@@ -276,6 +278,7 @@ namespace Brivavel.Most.Settings.Information
         
         private void CancelReport()
         {
+            _cancellationTokenSource?.Cancel();
             _reportRunnerService.CancelReportGeneration();
         }
         

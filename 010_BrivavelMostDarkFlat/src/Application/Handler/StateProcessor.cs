@@ -110,14 +110,17 @@ namespace Brivavel.Most.DarkFlat.Application.Handler
 
         /// <summary>
         /// The state names are offset from the work done: Setup downloads, and Download runs the
-        /// installer. Error states report once and keep the progress display prolonged.
+        /// installer. Error states report once and keep the progress display prolonged. Generate,
+        /// the shell's first state, repairs as Opened does; Upgrade checks again as Request does.
         /// </summary>
         private void Process()
         {
             switch (State)
             {
+                case States.Generate:
                 case States.Opened: Repair(); break;
                 case States.Repaired: State = States.Request; break;
+                case States.Upgrade:
                 case States.Request: Check(); break;
                 case States.Setup: Download(); break;
                 case States.Download: Setup(); break;
@@ -134,6 +137,7 @@ namespace Brivavel.Most.DarkFlat.Application.Handler
                     }
                     DownloadProgress.IsProlonged = true;
                     break;
+                case States.InternetError:
                 case States.RestartRequired:
                 case States.UpgradeError: DownloadProgress.IsProlonged = true; break;
             }

@@ -184,6 +184,7 @@ namespace Brivavel.Most.DarkFlat.Configurations.Handler
             switch (State)
             {
                 case States.None:
+                case States.Created:
                 case States.Determined:
                 case States.Checking:
                 {

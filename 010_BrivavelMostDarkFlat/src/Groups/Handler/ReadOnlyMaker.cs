@@ -26,6 +26,7 @@ namespace Brivavel.Most.DarkFlat.Groups.Handler
         public HashSet<States> EnabledStates = new()
             {
                 States.Normal,
+                States.Modified,
                 States.Unavailable,
             };
 
@@ -188,7 +189,11 @@ namespace Brivavel.Most.DarkFlat.Groups.Handler
         private void OnClientChanged(object? sender, Client e) => Client = e;
 
 
-        private void OnModificationsChanged() => Update();
+        /// <summary>
+        /// The installer applies the modifications on its own thread, so the container change is
+        /// handed to the UI thread that owns the group panel.
+        /// </summary>
+        private void OnModificationsChanged() => System.Windows.Application.Current?.Dispatcher.Invoke(Update);
 
 
         private void OnModificationsStateChanged(object? sender, States e) => Update();
@@ -206,7 +211,7 @@ namespace Brivavel.Most.DarkFlat.Groups.Handler
             if (Modifications != null && Client != null && ViewModel != null)
             {
                 // Frozen means the modification state is outside EnabledStates, for example any
-                // state other than Normal or Unavailable.
+                // state other than Normal, Modified or Unavailable.
                 var isFrozen      = !EnabledStates.Contains(Modifications.State);
                 // A client without a configuration is treated as a first run, and the group list
                 // stays disabled even when not frozen.

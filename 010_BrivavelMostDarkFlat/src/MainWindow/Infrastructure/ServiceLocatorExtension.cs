@@ -64,23 +64,11 @@ public static class ServiceLocatorExtension
         });
         
         
-        services.AddSingleton<Application.Handler.StateProcessor>();
         services.AddSingleton<Handlers>();
+        // The one that runs: the modifications handler binds it to the modifications view.
         services.AddSingleton<Modifications.Handler.StateProcessor>();
         services.AddSingleton<Modifications.View>();
         services.AddSingleton<Brivavel.Model.Raw.MediaPlayer>();
-        
-        // A later registration for the same type wins on a single GetService call, so this
-        // factory, which attaches the view, replaces the plain registration above.
-        services.AddSingleton<Application.Handler.StateProcessor>(provider =>
-        {
-            var view = DarkFlat.Application.Factory.View();
-            var result = new Application.Handler.StateProcessor
-            {
-                View = view
-            };
-            return result;
-        });
         
         //view
         {

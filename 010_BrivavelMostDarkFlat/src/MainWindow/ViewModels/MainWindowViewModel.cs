@@ -67,6 +67,8 @@ namespace Brivavel.Most.DarkFlat.MainWindow.ViewModels
             CheckUpdatesCommand = new RelayCommand(ExecuteCheckUpdates);
             AutoUpdateCommand = new RelayCommand<bool>(ExecuteAutoUpdate);
             RefreshInfoMenuRequested = new RelayCommand(ExecuteInformationMenu);
+            RefreshModsMenuCommand = Commands.SelectModificationsItem;
+            RefreshSettingsMenuCommand = Commands.SelectSettingsItem;
             _reportRunnerService = reportRunnerService;
             CreateReportCommand = new RelayCommand(async () => await ExecuteCreateReportAsync());
 
@@ -149,7 +151,7 @@ namespace Brivavel.Most.DarkFlat.MainWindow.ViewModels
         {
             try
             {
-                // Manual checks pass forceRecheck. Errors are logged and not shown.
+                // Manual checks pass isManualCheck. Errors are logged and not shown.
                 _modAutoUpdateService.RunUpdateCheck(isManualCheck: true);
             }
             catch (Exception ex)

@@ -120,16 +120,16 @@ namespace Brivavel.Most.DarkFlat.Modifications.Handler
         {
             if (this.Model != null)
             {
-                // The list is rebuilt only when the configuration state is
-                // ErrorSourceValidationNotExist. In any other state the current ViewModel stays.
-                if (this.State == States.ErrorSourceValidationNotExist)
+                // The list is rebuilt only once the configurations are Done. In any other state
+                // the current ViewModel stays.
+                if (this.State == States.Done)
                 {
                     var viewModel = Item.Factory.Generate(Talritra.Application.Language.Name, this.Groups?.Active, this.Client);
                     // Build applies Model.Selected while viewModel is suspended. Resume comes only
                     // after the result has been assigned to ViewModel.
-                    viewModel.Suspend();
+                    viewModel?.Suspend();
                     this.ViewModel = Item.Factory.Build(viewModel, this.Model.Selected);
-                    viewModel.Resume();
+                    viewModel?.Resume();
                 }
             }
         }

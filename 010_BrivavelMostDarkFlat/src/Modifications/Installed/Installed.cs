@@ -1064,7 +1064,7 @@ namespace Brivavel.Most.DarkFlat.Modifications.Handler
     {
       try
       {
-        View.State = States.Loaded;
+        View.State = States.Backup;
       }
       catch (Exception exception)
       {

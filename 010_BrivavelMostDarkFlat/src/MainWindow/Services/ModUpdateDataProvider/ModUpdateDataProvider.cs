@@ -754,8 +754,13 @@ public class ModUpdateDataProvider : IModUpdateDataProvider
 
                 using (var webClient = new WebClient())
                 {
-                    // Load configurations for the specific version
+                    // Load configurations for the specific version. The cache address does not
+                    // follow PreferredVersion and its list names every version, so only this
+                    // version is kept, and only while the host lists more transactions for it than
+                    // the local cache holds.
                     var configs = Web.Configurations.Load(webClient);
+                    var localConfigs = Configuration.Storage.Raw.Configurations.Deserialize();
+                    configs?.RemoveAll(config => Talritra.Version.Compare(config.Version, version) != 0 || config.Transactions <= localConfigs?[config.Version]?.Transactions);
 
                     if (configs == null || configs.Count == 0)
                     {
@@ -1003,7 +1008,7 @@ public class ModUpdateDataProvider : IModUpdateDataProvider
                 _logger.Log($"Текущий статус модификаций: {modificationsState}");
 
                 // Если статус Changed, делаем повторный вызов и выходим
-                if (modificationsState == Background.Modifications.Model.States.Changed)
+                if (modificationsState == Background.Modifications.Model.States.Modified)
                 {
                     _logger.Log("Обнаружен статус Changed. Повторный запуск ProcessPostUpdateInstallationAsync...");
                     statusChangedDetected = true;
@@ -1064,9 +1069,9 @@ public class ModUpdateDataProvider : IModUpdateDataProvider
                 cancellationToken.ThrowIfCancellationRequested();
 
                 var prompt = await _killClientFactory()
-                    .CheckClientAndShowDialogIfNeededAsync(client, MessageBoxButton.YesNo);
-                // Anything other than an explicit Yes, closing the dialog included, cancels the
-                // installation.
+                    .CheckClientAndShowDialogIfNeededAsync(client, MessageBoxButton.YesNo, process => Talritra.Process.Kill(process));
+                // Yes closes the running client; anything else, closing the dialog included,
+                // cancels the installation.
                 if (prompt != MessageBoxResult.Yes)
                 {
                     _logger.Log("Установка отменена пользователем.");
@@ -1077,10 +1082,10 @@ public class ModUpdateDataProvider : IModUpdateDataProvider
                 var context = AppContext.GetView();
                 if (context?.Modifications?.Handler?.Install?.View != null)
                 {
-                    // Setting the state to Initialization starts the installation of
+                    // Setting the state to Backup starts the installation of
                     // modifications, which WaitForModificationsReadyAsync then watches.
                     context.Modifications.Handler.Install.View.State =
-                        Background.Modifications.Model.States.Initialization;
+                        Background.Modifications.Model.States.Backup;
                 }
                 else
                 {
@@ -1163,7 +1168,7 @@ public class ModUpdateDataProvider : IModUpdateDataProvider
                 cancellationToken.ThrowIfCancellationRequested();
 
                 var currentState = await GetModificationsStateAsync();
-                if (currentState == Background.Modifications.Model.States.Ready)
+                if (currentState == Background.Modifications.Model.States.Normal)
                 {
                     _logger.Log("Установка модификаций завершена (статус Ready).");
                     return;
