@@ -255,6 +255,12 @@ namespace Brivavel.Most.DarkFlat.Configurations.Handler
                     Done();
                     break;
                 }
+                case States.InternetError:
+                {
+                    // Keeps the status screen with its TryAgain button.
+                    IsProlonged = true;
+                    break;
+                }
             }
         }
 
