@@ -1,3 +1,4 @@
+// Stand-in for the game launcher's (Game Center) sign-in state, which only the launcher knows.
 namespace Talritra.GameCenter
 {
     /// <summary>

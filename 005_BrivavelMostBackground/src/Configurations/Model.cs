@@ -31,7 +31,6 @@ namespace Brivavel.Most.Background.Configurations
             ErrorShared,
             Corrupted,
             ErrorCorrupted,
-            ErrorSourceValidationNotExist,
             WaitForClick,
             CheckingGameCenterError,
             Done

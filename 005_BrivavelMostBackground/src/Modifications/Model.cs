@@ -24,9 +24,6 @@ namespace Brivavel.Most.Background.Modifications
             Ready,
             Changed,
             Install,
-            Continue,
-            Loaded,
-            Initialization,
             Backup,
             // Process states
             Download,

@@ -94,6 +94,7 @@ namespace Brivavel.Most.Engine.Model
             this.active.IsActive = true;
           }
           ActiveChanged?.Invoke(this, value);
+          OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(nameof(Active)));
         }
       }
     }

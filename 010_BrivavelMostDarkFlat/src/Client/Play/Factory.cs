@@ -28,7 +28,7 @@ namespace Brivavel.Most.DarkFlat.Client.Play
 		}
 
 		/// <summary>
-		/// The status stays at its default unless the configurations are downloaded and both
+		/// The status stays at its default unless the configurations are done loading and both
 		/// version strings are non-empty. An empty client always gives InstallClient.
 		/// </summary>
 		private static Common.Enums.States.ClientPlayStatus Status(Engine.Model.Client model)
@@ -39,7 +39,7 @@ namespace Brivavel.Most.DarkFlat.Client.Play
 			{
 				States state = Context.View.Configurations?.State ?? default;
 
-				if (model != null && state is States.Downloaded)
+				if (model != null && state is States.Done)
 				{
 					if (model.IsEmpty)
 						return ClientPlayStatus.InstallClient;
