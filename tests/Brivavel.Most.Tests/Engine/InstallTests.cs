@@ -1,9 +1,6 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using System.Threading;
-using System.Threading.Tasks;
 using Xunit;
 using RawStorage = Brivavel.Most.Configuration.Storage.Raw.Storage;
 
@@ -13,8 +10,7 @@ namespace Brivavel.Most.Tests.Engine
 
     /// <summary>
     /// A modification installed into a client folder from the host's stand-in, step by step as
-    /// the installer runs them. The installer's worker and the model's change events need WPF,
-    /// which Mono lacks, so the test calls the steps themselves.
+    /// the installer runs them.
     /// </summary>
     [Collection("Global state")]
     public class InstallTests : IDisposable
@@ -34,65 +30,13 @@ namespace Brivavel.Most.Tests.Engine
             folder.Dispose();
         }
 
-        /// <summary>
-        /// Downloads first, all at once, then the other steps in order, as the background
-        /// downloader runs a plan.
-        /// </summary>
-        private static void Execute(Transactions transactions)
-        {
-            Task.WaitAll(transactions.OfType<Load>().Select(transaction => transaction.Execute()).ToArray());
-            foreach (Transaction transaction in transactions.Where(transaction => !(transaction is Load)))
-            {
-                transaction.Execute().Wait();
-            }
-        }
-
-        /// <summary>
-        /// A client folder of version 1.0.0.0 with the game's settings file, a leftover in its
-        /// mods folder, and the host's configuration downloaded as the configurations job does.
-        /// </summary>
-        private Client Client()
-        {
-            folder.Write("client/version.xml", "<version.xml><version>1.0.0.0</version><realm>RU</realm></version.xml>");
-            folder.Write("client/res/gui/settings.xml", "<root><hud crosshair=\"default\" /></root>");
-            folder.Write("client/mods/1.0.0.0/old.txt", "old");
-            Brivavel.Most.Web.Configurations.DownloadAsync(CancellationToken.None).Wait();
-            var raw = Brivavel.Most.Web.Transactions.DownloadAsync(Brivavel.Most.Configuration.Storage.Raw.Configurations.Deserialize(), CancellationToken.None).Result;
-            Execute(Brivavel.Most.Engine.Factory.Model.Download.Transactions.Generate(raw, CancellationToken.None));
-
-            var client = new Client(Talritra.Brivavel.Add(Path.Combine(folder.Path, "client")));
-            client.Configuration = Brivavel.Most.Configuration.Storage.Configurations.Deserialize().Values.Single();
-            var selected = Brivavel.Most.Modification.Factory.Model.Modifications.Generate();
-            selected.Add(new Brivavel.Most.Modification.Model.Modification
-            {
-                Name = "hud",
-                Enabled = true,
-                Package = Brivavel.Most.Engine.Factory.Model.Modifications.Files.Generate(client.Configuration.Path(client.Realm, "hud"), client.Transactions),
-                Patch = Brivavel.Most.Engine.Factory.Model.Modifications.File.Generate(client.Configuration.Patch(client.Realm, "hud"), client.Transactions)
-            });
-            client.Modifications = new Modifications();
-            // The setter would raise the change event through WPF's dispatcher.
-            typeof(Modifications).GetField("selected", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(client.Modifications, selected);
-            return client;
-        }
-
-        /// <summary>
-        /// The installer's steps: clean the mods folders, plan, run the plan, write the client's
-        /// modifications file.
-        /// </summary>
-        private static void Install(Client client)
-        {
-            Brivavel.Most.Engine.Storage.Modifications.CleanUpFolder(client, true);
-            Execute(Brivavel.Most.Engine.Factory.Model.Install.Transactions.Generate(client, CancellationToken.None));
-            Brivavel.Most.Engine.Factory.Model.Modifications.Actual.Generate(client.Modifications.Selected, client.Extensions.PathResMods, client.Extensions.PathMods);
-        }
-
         [Fact]
         public void ModificationIsDownloadedUnpackedPatchedAndRecorded()
         {
-            Client client = Client();
+            folder.Write("client/mods/1.0.0.0/old.txt", "old");
+            Client client = HostClient.Create(folder);
 
-            Install(client);
+            HostClient.Install(client);
 
             string mods = Path.Combine(folder.Path, "client", "mods", "1.0.0.0");
             string resMods = Path.Combine(folder.Path, "client", "res_mods", "1.0.0.0");
@@ -121,10 +65,10 @@ namespace Brivavel.Most.Tests.Engine
         [Fact]
         public void ArchiveTheHostLacksFailsTheInstallAndLeavesNothingInTheCache()
         {
-            Client client = Client();
+            Client client = HostClient.Create(folder);
             host.Missing = "hud.zip";
 
-            var error = Assert.Throws<AggregateException>(() => Install(client));
+            var error = Assert.Throws<AggregateException>(() => HostClient.Install(client));
 
             var cannotLoad = Assert.IsType<Brivavel.Most.Engine.CannotLoadFile>(error.InnerException);
             Assert.IsType<System.Net.WebException>(cannotLoad.InnerException);

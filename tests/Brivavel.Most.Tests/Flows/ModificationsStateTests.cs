@@ -1,9 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Reflection;
-using System.Threading;
-using System.Threading.Tasks;
 using Xunit;
 using Brivavel.Most.Tests.Engine;
 using PageFactory = Brivavel.Most.DarkFlat.Modifications.Factory;
@@ -38,20 +34,6 @@ namespace Brivavel.Most.Tests.Flows
             folder.Dispose();
         }
 
-        private static void Execute(Transactions transactions)
-        {
-            Task.WaitAll(transactions.OfType<Load>().Select(transaction => transaction.Execute()).ToArray());
-            foreach (Transaction transaction in transactions.Where(transaction => !(transaction is Load)))
-            {
-                transaction.Execute().Wait();
-            }
-        }
-
-        private static void Set(Modifications modifications, string field, Brivavel.Most.Modification.Model.Modifications value)
-        {
-            typeof(Modifications).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(modifications, value);
-        }
-
         private static States State(Client client, out Brivavel.Most.Modification.Install.Model metrics)
         {
             return PageFactory.State(client.Modifications, client.Configuration.Names, client.Configuration.HashCodeRules, out metrics);
@@ -60,33 +42,14 @@ namespace Brivavel.Most.Tests.Flows
         [Fact]
         public void SelectionNotYetInstalledIsModifiedAndOnceInstalledIsNormal()
         {
-            folder.Write("client/version.xml", "<version.xml><version>1.0.0.0</version><realm>RU</realm></version.xml>");
-            folder.Write("client/res/gui/settings.xml", "<root><hud crosshair=\"default\" /></root>");
-            Brivavel.Most.Web.Configurations.DownloadAsync(CancellationToken.None).Wait();
-            var raw = Brivavel.Most.Web.Transactions.DownloadAsync(Brivavel.Most.Configuration.Storage.Raw.Configurations.Deserialize(), CancellationToken.None).Result;
-            Execute(Brivavel.Most.Engine.Factory.Model.Download.Transactions.Generate(raw, CancellationToken.None));
-
-            var client = new Client(Talritra.Brivavel.Add(Path.Combine(folder.Path, "client")));
-            client.Configuration = Brivavel.Most.Configuration.Storage.Configurations.Deserialize().Values.Single();
-            client.Modifications = new Modifications { Client = client };
-            var selected = Brivavel.Most.Modification.Factory.Model.Modifications.Generate();
-            selected.Add(new Brivavel.Most.Modification.Model.Modification
-            {
-                Name = "hud",
-                Enabled = true,
-                Package = Brivavel.Most.Engine.Factory.Model.Modifications.Files.Generate(client.Configuration.Path(client.Realm, "hud"), client.Transactions),
-                Patch = Brivavel.Most.Engine.Factory.Model.Modifications.File.Generate(client.Configuration.Patch(client.Realm, "hud"), client.Transactions)
-            });
-            Set(client.Modifications, "selected", selected);
-            Set(client.Modifications, "actual", Brivavel.Most.Modification.Storage.Modifications.Deserialize(client.Extensions.PathResMods, client.Extensions.PathMods));
+            var client = HostClient.Create(folder);
+            client.Modifications.Client = client;
+            HostClient.Set(client.Modifications, "actual", Brivavel.Most.Modification.Storage.Modifications.Deserialize(client.Extensions.PathResMods, client.Extensions.PathMods));
 
             Assert.Equal(States.Modified, State(client, out var metrics));
             Assert.Equal(1, metrics.Add);
 
-            // The installer's steps, as in the engine's install test.
-            Brivavel.Most.Engine.Storage.Modifications.CleanUpFolder(client, true);
-            Execute(Brivavel.Most.Engine.Factory.Model.Install.Transactions.Generate(client, CancellationToken.None));
-            Set(client.Modifications, "actual", Brivavel.Most.Engine.Factory.Model.Modifications.Actual.Generate(selected, client.Extensions.PathResMods, client.Extensions.PathMods));
+            HostClient.Set(client.Modifications, "actual", HostClient.Install(client));
 
             Assert.Equal(States.Normal, State(client, out metrics));
             Assert.Equal(0, metrics.Add);
