@@ -53,9 +53,15 @@ namespace Talritra
             Log(message + Environment.NewLine + exception);
         }
 
+        /// <summary>
+        /// A download that failed before any byte arrived gives no content, and nothing is logged.
+        /// </summary>
         public static void Log(byte[] content, Encoding encoding)
         {
-            Log(encoding.GetString(content));
+            if (content != null)
+            {
+                Log(encoding.GetString(content));
+            }
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Talritra.Storage
 
         public static void Hide(string path)
         {
-            System.IO.File.SetAttributes(path, System.IO.File.GetAttributes(path) | FileAttributes.Hidden);
+            Folder.Change(path, () => System.IO.File.SetAttributes(path, System.IO.File.GetAttributes(path) | FileAttributes.Hidden));
         }
 
         /// <summary>
@@ -24,16 +24,14 @@ namespace Talritra.Storage
         /// </summary>
         public static string CreateDirectory(string path)
         {
-            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(path)));
+            Folder.Create(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(path)));
             return path;
         }
 
         public static bool Create(string path)
         {
             CreateDirectory(path);
-            using (System.IO.File.Open(path, FileMode.OpenOrCreate))
-            {
-            }
+            Folder.Change(path, () => System.IO.File.Open(path, FileMode.OpenOrCreate).Dispose());
             return Exists(path);
         }
 
@@ -46,8 +44,11 @@ namespace Talritra.Storage
             {
                 return false;
             }
-            System.IO.File.SetAttributes(path, FileAttributes.Normal);
-            System.IO.File.Delete(path);
+            Folder.Change(path, () =>
+            {
+                System.IO.File.SetAttributes(path, FileAttributes.Normal);
+                System.IO.File.Delete(path);
+            });
             return true;
         }
 
@@ -55,7 +56,7 @@ namespace Talritra.Storage
         {
             CreateDirectory(to);
             Remove(to);
-            System.IO.File.Copy(from, to);
+            Folder.Change(to, () => System.IO.File.Copy(from, to));
         }
 
         public static void Move(string from, string to, string logMessage)
@@ -71,7 +72,7 @@ namespace Talritra.Storage
         public static void Rename(string from, string to)
         {
             Remove(to);
-            System.IO.File.Move(from, to);
+            Folder.Change(to, () => System.IO.File.Move(from, to));
         }
     }
 }

@@ -11,13 +11,13 @@ namespace Talritra.Storage
 
         public static void Create(string path)
         {
-            Directory.CreateDirectory(path);
+            Change(path, () => Directory.CreateDirectory(path));
         }
 
         public static void Hide(string path)
         {
             DirectoryInfo folder = new DirectoryInfo(path);
-            folder.Attributes |= FileAttributes.Hidden;
+            Change(path, () => folder.Attributes |= FileAttributes.Hidden);
         }
 
         public static void Remove(string path)
@@ -25,7 +25,7 @@ namespace Talritra.Storage
             if (Exists(path))
             {
                 Clear(path);
-                Directory.Delete(path, true);
+                Change(path, () => Directory.Delete(path, true));
             }
         }
 
@@ -44,7 +44,23 @@ namespace Talritra.Storage
             }
             foreach (string folder in Directory.GetDirectories(path))
             {
-                Directory.Delete(folder, true);
+                Change(folder, () => Directory.Delete(folder, true));
+            }
+        }
+
+        /// <summary>
+        /// Makes a change on disk; where the system refuses access, it leaves as AccessDenied
+        /// with the path, as the installer expects.
+        /// </summary>
+        internal static void Change(string path, System.Action change)
+        {
+            try
+            {
+                change();
+            }
+            catch (System.UnauthorizedAccessException exception)
+            {
+                throw new AccessDenied(path, exception);
             }
         }
     }
