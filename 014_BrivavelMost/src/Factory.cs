@@ -47,6 +47,9 @@ namespace Brivavel.Most
             return new Talritra.Application.Model.AssemblyInfo(Assembly.GetExecutingAssembly());
         }
 
+        /// <summary>
+        /// A minimized window is saved as normal, so the next start shows it.
+        /// </summary>
         public static Storage.Model Model(DarkFlat.Model model)
         {
             return new Storage.Model
@@ -57,7 +60,7 @@ namespace Brivavel.Most
                     Top = model.MainWindow.Top,
                     Width = model.MainWindow.Width,
                     Height = model.MainWindow.Height,
-                    WindowState = model.MainWindow.WindowState.ToString(),
+                    WindowState = (model.MainWindow.WindowState == WindowState.Minimized ? WindowState.Normal : model.MainWindow.WindowState).ToString(),
                     LastExitTime = model.MainWindow.LastExitTime
                 },
                 Clients = model.Clients,
