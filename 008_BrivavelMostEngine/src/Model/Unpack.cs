@@ -34,8 +34,8 @@ namespace Brivavel.Most.Engine.Model
                     {
                         // Each entry counts as an equal share of Size, whatever its real length.
                         // With integer division, Size 1000 and 3 entries give 333 per entry, so
-                        // the last report is 999.
-                        var size = Size / archive.Entries.Count;
+                        // the last report is 999. An archive without entries reports nothing.
+                        var size = Size / Math.Max(archive.Entries.Count, 1);
                         foreach (var entry in archive.Entries)
                         {
                             // Checked between entries only. A single large entry is always

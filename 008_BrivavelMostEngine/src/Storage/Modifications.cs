@@ -8,7 +8,7 @@ namespace Brivavel.Most.Engine.Storage
       Talritra.Storage.Folder.Clear(client?.Extensions?.PathResMods);
       // The config folder is cleared only when the caller allows it and the client's settings ask
       // for it. Missing settings count as no.
-      bool useSettings = client.Settings?.DeleteModConfigurationFilesOnInstall ?? false;
+      bool useSettings = client?.Settings?.DeleteModConfigurationFilesOnInstall ?? false;
       if (useSettingsParams & useSettings)
       {
         Talritra.Storage.Folder.Clear(client?.Extensions?.PathModsConfigs);

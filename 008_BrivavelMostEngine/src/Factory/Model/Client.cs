@@ -102,6 +102,8 @@ namespace Brivavel.Most.Engine.Factory.Model
             catch (Exception ex)
             {
                 Logger.Log(new InvalidPath(path, ex));
+
+                client = null;
             }
 
             return client;

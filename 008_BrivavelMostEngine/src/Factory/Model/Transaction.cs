@@ -225,7 +225,8 @@ namespace Brivavel.Most.Engine.Factory.Model
                     Path = path,
                     Id = id,
                     Size = 0,
-                    DownloadSize = 0
+                    DownloadSize = 0,
+                    CancellationToken = cancellationToken
                 };
             }
 

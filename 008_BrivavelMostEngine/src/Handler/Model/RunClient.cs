@@ -22,8 +22,8 @@ namespace Brivavel.Most.Engine.Handler.Model
     public abstract class RunClient : MessageBoxHandler
     {
         /// <summary>
-        /// Set once a start or switch begins and never cleared here, so a second Play during
-        /// shutdown does nothing.
+        /// Set once a start that closes this application, or a switch, begins and never cleared
+        /// here, so a second Play during shutdown does nothing.
         /// </summary>
         protected bool IsClientAlreadyRunning = false;
 
@@ -113,7 +113,7 @@ namespace Brivavel.Most.Engine.Handler.Model
         {
             try
             {
-                IsClientAlreadyRunning = true;
+                IsClientAlreadyRunning |= shutdown;
 
                 string path;
 
