@@ -99,11 +99,24 @@ namespace Brivavel.Most.Common.Services.ReportServices.LogCollectors
                     cancellationToken.ThrowIfCancellationRequested();
                     process.Start();
 
-                    // Ждем завершения с таймаутом
-                    bool exited = await process.WaitForExitAsync(TimeSpan.FromSeconds(120));
+                    // Ждем завершения с таймаутом. The wait goes a second at a time, so that a
+                    // cancel ends it.
+                    bool exited = false;
+                    for (int second = 0; second < 120 && !exited && !cancellationToken.IsCancellationRequested; second++)
+                    {
+                        exited = await process.WaitForExitAsync(TimeSpan.FromSeconds(1));
+                    }
 
-                    // Reading ExitCode after a timeout throws because the process has not exited.
-                    // The outer catch then routes to the fallback.
+                    // A dxdiag still running after the timeout or a cancel is killed, so it stops
+                    // writing the temp log. A cancel then passes through the catch below.
+                    if (!exited)
+                    {
+                        process.Kill();
+                    }
+                    cancellationToken.ThrowIfCancellationRequested();
+
+                    // Reading ExitCode right after the kill may throw while the process is still
+                    // ending. The outer catch then routes to the fallback.
                     if (exited && process.ExitCode == 0)
                     {
                         var result = ValidateDxDiagLogFile(dxDiagLogPath);

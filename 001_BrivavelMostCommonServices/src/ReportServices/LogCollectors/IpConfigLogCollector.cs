@@ -88,9 +88,12 @@ namespace Brivavel.Most.Common.Services.ReportServices.LogCollectors
                     var errorTask = process.StandardError.ReadToEndAsync();
                     
                     cancellationToken.ThrowIfCancellationRequested();
-                    // After the 30-second timeout the process is not killed, and reading .Result
-                    // then blocks until the process closes its output.
-                    process.WaitForExit(30000); 
+                    // After the 30-second timeout the process is killed, so that reading .Result
+                    // does not wait for it.
+                    if (!process.WaitForExit(30000))
+                    {
+                        process.Kill();
+                    }
 
                     cancellationToken.ThrowIfCancellationRequested();
                     string output = outputTask.Result;

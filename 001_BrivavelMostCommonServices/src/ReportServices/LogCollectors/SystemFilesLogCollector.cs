@@ -180,9 +180,9 @@ namespace Brivavel.Most.Common.Services.ReportServices.LogCollectors
                             // Вычисляем MD5 хеш
                             string md5 = CalculateMD5(file);
 
-                            // Every file from System32 is tagged x64 here, without checking the OS
-                            // bitness or the file header.
-                            fileInfoList.Add((Path.GetFileName(file), "x64", version, md5));
+                            // Files from System32 are tagged by the OS bitness, without reading the
+                            // file header.
+                            fileInfoList.Add((Path.GetFileName(file), Environment.Is64BitOperatingSystem ? "x64" : "x86", version, md5));
                             cancellationToken.ThrowIfCancellationRequested();
                         }
                         catch (OperationCanceledException)

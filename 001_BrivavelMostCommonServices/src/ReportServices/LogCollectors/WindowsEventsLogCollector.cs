@@ -151,7 +151,7 @@ namespace Brivavel.Most.Common.Services.ReportServices.LogCollectors
                             string headerMessage = "Сообщение";
 
                             // Ширина колонок
-                            int widthTime = headerTime.Length;
+                            int widthTime = Math.Max(headerTime.Length, "yyyy-MM-dd HH:mm:ss".Length);
                             // Wide enough for the longest type name collected, here "Warning" (7
                             // characters).
                             int widthType = Math.Max(headerType.Length, entryTypesToCollect.Max(t => t.ToString().Length));
