@@ -15,9 +15,10 @@ namespace Brivavel.Most.Web
         {
             var files = new Files();
 
-            try
+            // A failed URL is logged and left out; the others are still read.
+            foreach (var url in urls)
             {
-                foreach (var url in urls)
+                try
                 {
                     using (var client = new WebClient())
                     {
@@ -30,13 +31,13 @@ namespace Brivavel.Most.Web
                         // disposed at the end of this block.
                         var responseHeaders = new NameValueCollection(client.ResponseHeaders);
 
-                        files.Add(url, responseHeaders);
+                        files[url] = responseHeaders;
                     }
                 }
-            }
-            catch (Exception ex)
-            {
-                Logger.Log(ex);
+                catch (Exception ex)
+                {
+                    Logger.Log(ex);
+                }
             }
 
             return files;
