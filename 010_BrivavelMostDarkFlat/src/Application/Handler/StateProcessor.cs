@@ -48,7 +48,7 @@ namespace Brivavel.Most.DarkFlat.Application.Handler
 
         /// <summary>
         /// Assigning a different view moves the StateChanged subscription and immediately runs the
-        /// step for its current state; assigning the same view does nothing.
+        /// step for its current state; assigning the same view does nothing, and null runs no step.
         /// </summary>
         public View View
         {
@@ -60,7 +60,10 @@ namespace Brivavel.Most.DarkFlat.Application.Handler
                     Unsubscribe(view);
                     view = value;
                     Subscribe(view);
-                    Process();
+                    if (view != null)
+                    {
+                        Process();
+                    }
                 }
             }
         }
