@@ -88,8 +88,9 @@ namespace Brivavel.Most.DarkFlat.Configurations.Handler
                     Unsubscribe(view);
                     view = value;
                     Subscribe(view);
-                    // Setting the view immediately runs the state machine for its current state.
-                    Process();
+                    // Setting the view immediately runs the state machine for its current state; a
+                    // null view has none.
+                    if (view != null) { Process(); }
                 }
             }
         }
@@ -248,6 +249,11 @@ namespace Brivavel.Most.DarkFlat.Configurations.Handler
                 case States.ErrorShared:
                 {
                     Error("Config.Shared");
+                    break;
+                }
+                case States.Download:
+                {
+                    Download();
                     break;
                 }
                 case States.Done:
