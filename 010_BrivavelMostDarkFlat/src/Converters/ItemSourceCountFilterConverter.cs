@@ -17,10 +17,10 @@ namespace Brivavel.Most.DarkFlat.Converters
 	{
 		public object Convert(object[] value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
-			// Input that is not a collection comes back as the whole values array, unchanged.
+			// Input that is not a collection comes back unchanged.
 			if (!(value[0] is ICollection array))
 			{
-				return value;
+				return value[0];
 			}
 
 			// Defaults to 50 when value[1] is null or not an int.
@@ -36,7 +36,7 @@ namespace Brivavel.Most.DarkFlat.Converters
 			// A count below 1 disables the limit.
 			if (count < 1)
 			{
-				return value;
+				return array;
 			}
 
 			if (array.Count <= count)
