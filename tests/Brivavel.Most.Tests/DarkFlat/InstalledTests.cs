@@ -10,6 +10,8 @@ using ConfigurationModel = Brivavel.Most.Configuration.Model.Configuration;
 using EngineClient = Brivavel.Most.Engine.Model.Client;
 using InstalledFactory = Brivavel.Most.DarkFlat.Modifications.Installed.Factory;
 using InstalledViewModel = Brivavel.Most.DarkFlat.Modifications.Installed.ViewModel;
+using InstalledItem = Brivavel.Most.DarkFlat.Modifications.Installed.Item.ViewModel;
+using NameComparer = Brivavel.Most.DarkFlat.Helpers.Comparers.NameComparer;
 using ModificationItem = Brivavel.Most.Modification.Model.Modification;
 using ModificationSet = Brivavel.Most.Modification.Model.Modifications;
 using ReportHelper = Brivavel.Most.DarkFlat.Helpers.ModificationsReportHelper;
@@ -126,6 +128,15 @@ namespace Brivavel.Most.Tests.DarkFlat
             Assert.False(viewModel.HasUnidentifiedFiles);
             Assert.Empty(viewModel.ModifiedFiles);
             Assert.False(viewModel.HasModifiedFilesFiles);
+        }
+
+        [Fact]
+        public void SelectedAndInstalledModsWhoseNamesDifferOnlyInCaseAreTheSameMod()
+        {
+            var selected = new[] { new InstalledItem(Leaf("Cross.A", "Cross A"), 0) };
+            var installed = new[] { new InstalledItem(Leaf("cross.a", "Cross A"), 0) };
+
+            Assert.Empty(selected.Except(installed, new NameComparer()));
         }
 
         [Fact]

@@ -13,9 +13,7 @@ namespace Brivavel.Most.DarkFlat.Helpers.Comparers
 			if (item == null)
 				return 0;
 
-			// GetHashCode is case-sensitive while Equals ignores case, so names differing only in
-			// case can land in different hash buckets.
-			return item.Name.GetHashCode();
+			return System.StringComparer.InvariantCultureIgnoreCase.GetHashCode(item.Name);
 		}
 
 		public bool Equals(ViewModel x1, ViewModel x2)
