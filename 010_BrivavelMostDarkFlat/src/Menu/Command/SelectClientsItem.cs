@@ -23,7 +23,6 @@ namespace Brivavel.Most.DarkFlat.Menu.Command
             
             Logger.Log($"[Menu:Clients] {result} (Configurations.State. Expected: {expected}. Actual: {actual}. Frozen: {frozen})");
             
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
             return result;
         }
 

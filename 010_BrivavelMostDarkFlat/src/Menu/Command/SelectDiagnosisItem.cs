@@ -13,7 +13,6 @@ namespace Brivavel.Most.DarkFlat.Menu.Command
         public Boolean CanExecute(Object parameter)
         {
             Logger.Log("[Menu:Diagnosis]");
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
             return true;
         }
 

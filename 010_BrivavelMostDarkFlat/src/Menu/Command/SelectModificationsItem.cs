@@ -28,7 +28,6 @@ namespace Brivavel.Most.DarkFlat.Menu.Command
 
             Logger.Log($"[Menu:Modifications] {result} (Configurations.State. Expected: {expected}. Actual: {state}. Client: {hasClient}. Configuration: {hasConfiguration}. Modifications: {hasModifications}. Frozen: {frozen})");
 
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
             return result;
         }
 

@@ -20,12 +20,11 @@ namespace Brivavel.Most.DarkFlat.Menu.Command
             Client client = (Context.View).Clients.Model.Active;
             // An empty client counts as no client.
             Boolean hasClient = client != null && !client.IsEmpty;
-            // As with the Clients item, State must equal all three flags exactly.
+            // As with the Clients item, the configurations must be done.
             Boolean result = state == expected && hasClient && !frozen;
             
             Logger.Log($"[Menu:Settings] {result} (Configurations.State. Expected: {expected}. Actual: {state}. Frozen: {frozen})");
             
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
             return result;
         }
 
