@@ -27,7 +27,11 @@ namespace Brivavel.Most.DarkFlat.Clients.Status
 			set
 			{
 				// Every assignment builds a new ViewModel and rebinds DataContext, even for the
-				// same model.
+				// same model; the old ViewModel is detached from its model first.
+				if (this.viewModel != null)
+				{
+					this.viewModel.Model = null;
+				}
 				this.model = value;
 				this.ViewModel = Factory.ViewModel(this.model);
 			}

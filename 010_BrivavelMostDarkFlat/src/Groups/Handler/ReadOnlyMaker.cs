@@ -45,6 +45,7 @@ namespace Brivavel.Most.DarkFlat.Groups.Handler
         {
             Clients      = null;
             View         = null;
+            Modifications = null;
         }
         
         #endregion

@@ -30,10 +30,15 @@ namespace Brivavel.Most.DarkFlat.Client.Play.Handler
 		}
 		
 		/// <summary>
-		/// The subscriptions made in the constructor are left in place here.
+		/// Removes the subscriptions made in the constructor and the current client's.
 		/// </summary>
 		public void Dispose()
-		{}
+		{
+			Language.CultureChanged -= OnCultureChanged;
+			Context.View.Clients.ActiveChanged -= OnClientChanged;
+			Context.View.Configurations.StateChanged -= OnConfigurationsStateChanged;
+			Unsubscribe(View.Model);
+		}
 
 		public View View { get; set; }
 
