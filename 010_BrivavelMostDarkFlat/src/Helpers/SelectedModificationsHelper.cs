@@ -31,8 +31,8 @@ namespace Brivavel.Most.DarkFlat.Helpers
 			hasUnidentifiedFiles = false;
 			hasModifiedFiles = false;
 
-			// Can be null when there is no active client; the flags read from it further down
-			// would then throw.
+			// Can be null when there is no active client; the selected list is then empty too, so
+			// the method returns before the flags are read from it.
 			DarkFlat.Modifications.Installed.ViewModel installedModsGroupsVM = DarkFlat.Group.GroupViewModelExtension.ActualInstalledModsGroup();
 
 			IList<DarkFlat.Modifications.Installed.Item.ViewModel> installedModsList = GetPlainList<DarkFlat.Modifications.Installed.Item.ViewModel>(installedModsGroupsVM);
@@ -158,9 +158,9 @@ namespace Brivavel.Most.DarkFlat.Helpers
 			// Suspend and Resume bracket the status changes.
 			modToSwitch?.Suspend();
 
-			if (modToUncheck.IsReady)
+			if (modToSwitch != null && modToUncheck.IsReady)
 				modToSwitch.Status = DarkFlat.Modifications.Item.ViewModel.ItemStatus.Checked;
-			else
+			else if (modToSwitch != null)
 				modToSwitch.Status = DarkFlat.Modifications.Item.ViewModel.ItemStatus.Unchecked;
 
 			if (modToSwitch != null && modToSwitch.IsEnabled && modToSwitch.IsLeaf)

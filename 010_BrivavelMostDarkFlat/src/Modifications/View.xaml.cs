@@ -381,6 +381,7 @@ public partial class View : System.Windows.Controls.UserControl
         }
         else
         {
+            this.playerControls.BeginAnimation(System.Windows.UIElement.OpacityProperty, null);
             this.playerControls.Opacity = 1;
         }
     }

@@ -129,6 +129,21 @@ namespace Brivavel.Most.Tests.DarkFlat
         }
 
         [Fact]
+        public void ARebuildAfterTheUnidentifiedAndModifiedFilesAreGoneClearsTheWarnings()
+        {
+            var viewModel = new InstalledViewModel();
+            InstalledFactory.Build(viewModel, Setup(), Installed(Files(("gui/hangar.xml", 60), ("gui/unknown.xml", 7)), Files(("gui/hangar.xml", 40)), Files(), Files()), Client(), false);
+            Assert.True(viewModel.HasUnidentifiedFiles && viewModel.HasModifiedFilesFiles);
+
+            InstalledFactory.Build(viewModel, Setup(), Installed(Files(("gui/hangar.xml", 40)), Files(("gui/hangar.xml", 40)), Files(), Files()), Client(), false);
+
+            Assert.Empty(viewModel.UnidentifiedFiles);
+            Assert.Empty(viewModel.ModifiedFiles);
+            Assert.False(viewModel.HasUnidentifiedFiles);
+            Assert.False(viewModel.HasModifiedFilesFiles);
+        }
+
+        [Fact]
         public void ReportOfInstalledModsMarksEachModAndListsTheFilesUnderTheirHeadings()
         {
             IDictionary previous = Talritra.Resources.Dictionary;

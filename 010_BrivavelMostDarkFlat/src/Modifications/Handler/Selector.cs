@@ -31,6 +31,12 @@ namespace Brivavel.Most.DarkFlat.Modifications.Handler
 
         public void Dispose()
         {
+            Talritra.Application.Language.NameChanged -= new System.EventHandler<string>(this.OnLanguageChanged);
+            Context.View.Configurations.StateChanged -= new EventHandler<Background.Configurations.Model.States>(this.OnConfigurationsStateChanged);
+            Context.View.Modifications.ModelChanged -= new System.EventHandler<Engine.Model.Modifications>(this.OnModelChanged);
+            Context.View.Modifications.Groups.ActiveChanged -= new System.EventHandler<string>(this.OnGroupChanged);
+            Context.View.Clients.ActiveChanged -= new System.EventHandler<Client>(this.OnClientChanged);
+            this.Unsubscribe(this.client);
         }
 
         private Engine.Model.Modifications Model

@@ -106,7 +106,7 @@ namespace Brivavel.Most.DarkFlat.Modifications.Handler
                 case Background.Modifications.Model.States.Backup:
 
                     {
-                        var names = new System.Collections.Generic.HashSet<string>(this.Configurations?.Model?.Keys);
+                        var names = new System.Collections.Generic.HashSet<string>(this.Configurations?.Model?.Keys ?? System.Linq.Enumerable.Empty<string>());
                         Background.Modifications.Storage.Install(this.Client, names, this.Model, this.DownloadProgress);
                     }
 

@@ -467,7 +467,8 @@ namespace Brivavel.Most.DarkFlat.Modifications.Installed.Item
       }
       set
       {
-        if (isReady == value)
+        // A group's readiness comes from its children, so a group always notifies.
+        if (isReady == value && IsModification == true)
         {
           return;
         }
@@ -716,6 +717,7 @@ namespace Brivavel.Most.DarkFlat.Modifications.Installed.Groups
     public void Reset()
     {
       this.TotalCount = this.TotalSize = 0;
+      this.HasUnidentifiedFiles = this.HasModifiedFilesFiles = false;
 
       this.Clear(); this.UnidentifiedFiles.Clear(); this.ModifiedFiles.Clear();
     }

@@ -1177,8 +1177,9 @@ public class ModUpdateDataProvider : IModUpdateDataProvider
                 if (currentState == Background.Modifications.Model.States.Error || currentState == Background.Modifications.Model.States.Cancelled)
                 {
                     _logger.LogError($"Установка модификаций завершилась с ошибкой: {currentState}");
-                    // An Error or Cancelled state is thrown and caught by the handler below, so
-                    // the caller never sees this failure.
+                    // An Error or Cancelled state clears the success flag, so the caller shows no
+                    // success notification, and is thrown and caught by the handler below.
+                    _isUpdateSuccess = false;
                     throw new Exception($"Ошибка установки модификаций: {currentState}");
                 }
 
