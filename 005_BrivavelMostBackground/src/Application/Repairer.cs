@@ -41,8 +41,9 @@ namespace Brivavel.Most.Background.Application
             {
                 if (e.Cancelled)
                     Status.State = Model.States.Repaired;
+                else
+                    Status.State = (Model.States)e.Result;
 
-                Status.State = (Model.States)e.Result;
                 // Drops the reference to the clients once the run has finished.
                 Clients = null;
             }

@@ -30,6 +30,11 @@ namespace Brivavel.Most.Background.TraceRoute
         /// </summary>
         private const string PingData = "aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa";
 
+        /// <summary>
+        /// The trace gives up after this many hops, as traceroute does.
+        /// </summary>
+        private const int MaxHops = 30;
+
         protected Model Route;
 
         public Tracer() :
@@ -64,8 +69,10 @@ namespace Brivavel.Most.Background.TraceRoute
                 {
                     Route.State = Model.States.Done;
                 }
-
-                Route.State = (Model.States)e.Result;
+                else
+                {
+                    Route.State = (Model.States)e.Result;
+                }
             }
             catch( Exception error )
             {
@@ -79,7 +86,7 @@ namespace Brivavel.Most.Background.TraceRoute
         /// <summary>
         /// Probes with a growing TTL, using one recursive call per hop. TtlExpired adds the
         /// replying router, TimedOut adds nothing for that hop, and Success adds the target and
-        /// stops. Any other status throws and ends the trace.
+        /// stops, as does the hop at MaxHops. Any other status throws and ends the trace.
         /// </summary>
         private List<IPAddress> Resolve( string hostNameOrAddress, int ttl )
         {
@@ -107,9 +114,12 @@ namespace Brivavel.Most.Background.TraceRoute
                     addresses.Add( reply.Address );
                 }
 
-                var resolved = Resolve( hostNameOrAddress, ttl + 1 );
+                if( ttl < MaxHops )
+                {
+                    var resolved = Resolve( hostNameOrAddress, ttl + 1 );
 
-                addresses.AddRange( resolved );
+                    addresses.AddRange( resolved );
+                }
             }
             else
             {
