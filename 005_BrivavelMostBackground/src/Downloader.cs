@@ -99,32 +99,39 @@ namespace Brivavel.Most.Background
             // allow 16.
             using( var semaphore = new SemaphoreSlim( Environment.ProcessorCount * 2 ) )
             {
-                foreach( var transaction in loadTransactions )
+                try
                 {
-                    // A slot is taken before each start and given back in the continuation,
-                    // whatever the task's outcome.
-                    await semaphore.WaitAsync( Cancellation.Token ).ConfigureAwait( false );
+                    foreach( var transaction in loadTransactions )
+                    {
+                        // A slot is taken before each start and given back in the continuation,
+                        // whatever the task's outcome.
+                        await semaphore.WaitAsync( Cancellation.Token ).ConfigureAwait( false );
 
-                    transaction.ProgressChanged += OnTransactionBulkProgressChanged;
+                        transaction.ProgressChanged += OnTransactionBulkProgressChanged;
 
-                    tasks.Add( transaction.Execute()
-                        .ContinueWith( t =>
-                        {
-                            Model.Name = transaction.ModificationName;
-                            Model.Path = transaction.Path;
+                        tasks.Add( transaction.Execute()
+                            .ContinueWith( t =>
+                            {
+                                Model.Name = transaction.ModificationName;
+                                Model.Path = transaction.Path;
 
-                            transaction.ProgressChanged -= OnTransactionBulkProgressChanged;
-                            Interlocked.Add( ref processed, transaction.Size );
-                            Interlocked.Add( ref downloaded, transaction.DownloadSize );
+                                transaction.ProgressChanged -= OnTransactionBulkProgressChanged;
+                                Interlocked.Add( ref processed, transaction.Size );
+                                Interlocked.Add( ref downloaded, transaction.DownloadSize );
 
-                            semaphore.Release();
+                                semaphore.Release();
 
-                            // A failed or cancelled download fails the whole step.
-                            t.GetAwaiter().GetResult();
-                        } ) );
+                                // A failed or cancelled download fails the whole step.
+                                t.GetAwaiter().GetResult();
+                            } ) );
+                    }
                 }
-
-                await Task.WhenAll( tasks ).ConfigureAwait( false );
+                finally
+                {
+                    // Started downloads end before their slots are disposed, also after a cancel
+                    // while waiting for a slot.
+                    await Task.WhenAll( tasks ).ConfigureAwait( false );
+                }
             }
 
             // Totals are added once, after all downloads, rather than per task.
