@@ -110,7 +110,7 @@ namespace Brivavel.Most.Modification.Install
             {
                 model.State = Model.States.Update;
                 model.Restore = Factory.Metrics.Restore.Select(selected, names);
-                model.RestoreDownload = Factory.Metrics.Restore.DownloadSize;
+                model.RestoreDownload = Factory.Metrics.Restore.SelectDownloadSize(selected, cachePath);
             }
             else
             {
