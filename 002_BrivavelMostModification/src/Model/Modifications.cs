@@ -90,7 +90,8 @@ namespace Brivavel.Most.Modification.Model
             }
         }
         /// <summary>
-        /// Compares only the cached hashes, so sets with equal hashes count as a match.
+        /// The cached hashes are compared first; sets with equal hashes match only when their
+        /// members are equal too.
         /// </summary>
         public Boolean Match(Modifications modifications)
         {
@@ -98,7 +99,7 @@ namespace Brivavel.Most.Modification.Model
             {
                 return false;
             }
-            return this.GetHashCode() == modifications.GetHashCode();
+            return this.GetHashCode() == modifications.GetHashCode() && this.SetEquals(modifications);
         }
         public Boolean MatchNames(Modifications modifications)
         {
@@ -112,7 +113,7 @@ namespace Brivavel.Most.Modification.Model
         {
             if (obj is Modifications otherModifications)
             {
-                return this.GetHashCode() == otherModifications.GetHashCode();
+                return this.GetHashCode() == otherModifications.GetHashCode() && this.SetEquals(otherModifications);
             }
             return false;
         }

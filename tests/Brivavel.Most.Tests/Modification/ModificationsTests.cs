@@ -107,5 +107,24 @@ namespace Brivavel.Most.Tests.Modification
             Assert.Equal(1, update.Update);
             Assert.Equal(20, update.UpdateDownload);
         }
+
+        [Fact]
+        public void SetsWhoseModificationsSwapTheirEnabledFlagsDiffer()
+        {
+            Modifications first = Set("true", "false");
+            Modifications second = Set("false", "true");
+
+            Assert.False(first.Equals(second));
+            Assert.False(first.Match(second));
+        }
+
+        private static Modifications Set(string enabledA, string enabledB)
+        {
+            return Brivavel.Most.Modification.Factory.Model.Modifications.Generate(new List<RawModification>
+            {
+                new RawModification { Name = "modA", Enabled = enabledA, PackageTransactions = "3" },
+                new RawModification { Name = "modB", Enabled = enabledB, PackageTransactions = "4" },
+            });
+        }
     }
 }
