@@ -27,14 +27,15 @@ namespace Brivavel.Most.Configuration.Factory
 
         public static Raw Generate(Model.Configuration configuration)
         {
-            // Only version, name, kind and the item tree are written back. Enabled, releases,
-            // transactions and additions are not carried into this record.
+            // Only version, name, kind, the enabled flag and the item tree are written back.
+            // Releases, transactions and additions are not carried into this record.
             return new Raw()
             {
                 Version = configuration.Version,
 
                 Name = configuration.Name,
                 Kind = configuration.Kind,
+                Enabled = Talritra.Factory.Attribute.Boolean.Generate(configuration.Enabled),
 
                 Items = Items.Generate(configuration.Items),
                 Paths = Paths.Generate(configuration.Paths),

@@ -47,6 +47,7 @@ namespace Brivavel.Most.Configuration.Factory
                     {
                         Kind = item.Kind,
                         Name = item.Name,
+                        Enabled = Talritra.Factory.Attribute.Boolean.Generate(item.Enabled),
 
                         Items = Generate(item.Items),
                         Paths = Paths.Generate(item.Paths),

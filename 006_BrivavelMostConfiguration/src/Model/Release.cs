@@ -153,7 +153,13 @@ namespace Brivavel.Most.Configuration.Model
         /// </summary>
         public Update Clone()
         {
-            return (Update)this.MemberwiseClone();
+            Update clone = this.Copy();
+            foreach (KeyValuePair<string, UpdateLocalization> pair in this)
+            {
+                clone.Add(pair.Key, pair.Value);
+            }
+
+            return clone;
         }
 
         /// <summary>

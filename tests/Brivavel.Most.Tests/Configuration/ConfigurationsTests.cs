@@ -3,6 +3,7 @@ using System.Linq;
 using Brivavel.Most.Configuration;
 using Xunit;
 using RawStorage = Brivavel.Most.Configuration.Storage.Raw.Storage;
+using RawUpdates = Brivavel.Most.Configuration.Storage.Raw.Updates;
 
 namespace Brivavel.Most.Tests.Configuration
 {
@@ -71,6 +72,52 @@ namespace Brivavel.Most.Tests.Configuration
             Write(".Configurations", "<Configurations><Configuration Version=\"1.0.0\" Transactions=\"3\"><Releases /></Configuration></Configurations>");
 
             Assert.Throws<CountBroken>(() => Brivavel.Most.Configuration.Storage.Configurations.Deserialize());
+        }
+
+        [Fact]
+        public void SavedCacheKeepsADisabledItem()
+        {
+            Write("1.0.0/.Configuration", "<Configuration Name=\"Root\" Version=\"1.0.0\"><Items>"
+                + "<Item Name=\"modA\" Enabled=\"false\"><Items /><Paths><Path>res_mods/a</Path></Paths></Item></Items></Configuration>");
+
+            Brivavel.Most.Configuration.Storage.Configurations.Serialize(Brivavel.Most.Configuration.Storage.Configurations.Deserialize());
+
+            Assert.False(Brivavel.Most.Configuration.Storage.Configurations.Deserialize()["1.0.0"].Find("modA").Enabled);
+        }
+
+        [Fact]
+        public void ClonesKeepTheirContentAndStandApart()
+        {
+            Write("1.0.0/.Configuration", "<Configuration Name=\"Root\" Version=\"1.0.0\" Enabled=\"false\"><Updates><Update UpdateDateTimeString=\"01.02.2024 10:00:00\">"
+                + "<Localizations><UpdateLocalization Language=\"ru-RU\">text</UpdateLocalization></Localizations></Update></Updates></Configuration>");
+            var configuration = Brivavel.Most.Configuration.Storage.Raw.Configuration.Deserialize("1.0.0");
+            var update = new Brivavel.Most.Configuration.Model.Update { ["ru-RU"] = new Brivavel.Most.Configuration.Model.UpdateLocalization() };
+
+            var configurationClone = (Brivavel.Most.Configuration.Model.Raw.Configuration)configuration.Clone();
+            update.Clone().Add("be-BY", new Brivavel.Most.Configuration.Model.UpdateLocalization());
+
+            Assert.Equal(configuration, configurationClone);
+            Assert.Equal("false", configurationClone.Enabled);
+            Assert.Single(configurationClone.Updates);
+            Assert.False(update.ContainsKey("be-BY"));
+        }
+
+        [Fact]
+        public void UpdateTimeSavedUnderAnotherCalendarLoadsBack()
+        {
+            var time = new DateTime(2024, 2, 1, 10, 0, 0);
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+            try
+            {
+                RawUpdates.Serialize(new Brivavel.Most.Configuration.Model.Raw.Updates { new Brivavel.Most.Configuration.Model.Raw.Update { UpdateDateTime = time } }, "1.0.0");
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            Assert.Equal(time, Assert.Single(RawUpdates.Deserialize("1.0.0")).UpdateDateTime);
         }
     }
 }

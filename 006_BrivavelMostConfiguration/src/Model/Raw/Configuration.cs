@@ -35,11 +35,15 @@ namespace Brivavel.Most.Configuration.Model.Raw
         {
             return new Configuration()
                    {
+                       Kind = this.Kind,
+                       Name = this.Name,
+                       Enabled = this.Enabled,
                        Version = this.Version,
                        HashCodeRules = this.Clone(this.HashCodeRules),
                        Items = this.Clone(this.Items),
                        Paths = this.Clone(this.Paths),
-                       Patches = this.Clone(this.Patches)
+                       Patches = this.Clone(this.Patches),
+                       Updates = this.Clone(this.Updates)
                    };
         }
         

@@ -47,11 +47,12 @@ namespace Brivavel.Most.Configuration.Model.Raw
 
         public virtual object Clone()
         {
-            // Enabled is neither copied nor compared, so a clone loses it and equality ignores it.
+            // Enabled is copied but not compared, so equality ignores it.
             return new Item()
             {
                 Kind = Kind,
                 Name = Name,
+                Enabled = Enabled,
 
                 Items = Clone(Items),
                 Paths = Clone(Paths),

@@ -23,8 +23,8 @@ namespace Brivavel.Most.Configuration.Model.Raw
         [XmlAttribute]
         public string UpdateDateTimeString
         {
-            // Formatting uses the current culture, while parsing uses the invariant one.
-            get => UpdateDateTime.ToString(updateDateTimeStringFormat);
+            // Formatting and parsing both use the invariant culture.
+            get => UpdateDateTime.ToString(updateDateTimeStringFormat, CultureInfo.InvariantCulture);
             // The setter throws FormatException on input that does not match the format, and
             // ArgumentNullException when it is null.
             set => UpdateDateTime = System.DateTime.ParseExact(value, updateDateTimeStringFormat, CultureInfo.InvariantCulture);
