@@ -18,7 +18,7 @@ namespace Brivavel.Most.Configuration.Model.UpdatedModifications
         /// </summary>
         public int UpdatedModificationsCount => 
                     this.UpdatedModifications.Values.Where(
-                           val => val == UpdatedModificationState.New || val == UpdatedModificationState.Updated)
+                           val => val.HasFlag(UpdatedModificationState.New) || val.HasFlag(UpdatedModificationState.Updated))
                        .Count();
 
         [JsonProperty]
