@@ -1412,6 +1412,7 @@ namespace Talritra.Application.Model
         {
             Name = name;
             DisplayName = CultureInfo.GetCultureInfoByIetfLanguageTag(name).DisplayName;
+            Culture = new CultureInfo(name);
             Resource = resource;
         }
 
