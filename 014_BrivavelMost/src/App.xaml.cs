@@ -52,13 +52,14 @@ namespace Brivavel.Most
             {
                 var view = new Splash();
                 // Each part runs on the dispatcher. Main view display waits for initialization,
-                // view creation and the splash's own task. Failures are logged and swallowed, so
-                // base.OnStartup still runs.
+                // view creation and the splash's own task; the continuation runs on the UI thread.
+                // Failures are logged and swallowed, so base.OnStartup still runs.
                 await Task.WhenAll(InitAppTask(e.Args), CreateMainViewTask(), view.Task).ContinueWith((System.Action<Task>)(task =>
                 {
                     view.Close();
+                    task.GetAwaiter().GetResult();
                     this.ShowMainView();
-                }));
+                }), TaskScheduler.FromCurrentSynchronizationContext());
             }
             catch (Exception ex)
             {
