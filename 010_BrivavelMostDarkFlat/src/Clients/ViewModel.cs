@@ -50,6 +50,10 @@ namespace Brivavel.Most.DarkFlat.Clients
 
 						this.model.CollectionChanged += this.OnModelChanged;
 					}
+
+					// The new model brings its own emptiness.
+					this.OnPropertyChanged(new PropertyChangedEventArgs(nameof(this.IsEmpty)));
+					this.OnPropertyChanged(new PropertyChangedEventArgs(nameof(this.NonEmptyClients)));
 				}
 			}
 		}

@@ -13,14 +13,14 @@ namespace Talritra.Control.Model
 
         protected override void ClearItems()
         {
+            // Clearing Active deactivates the active item and raises ActiveChanged with the
+            // default value before the items go.
+            Active = default(T);
+
             foreach (var model in this)
             {
                 model.IsActiveChanged -= OnIsActiveChanged;
             }
-
-            // Clearing Active deactivates the active item and raises ActiveChanged with the
-            // default value before the items go.
-            Active = default(T);
 
             base.ClearItems();
         }
@@ -43,10 +43,10 @@ namespace Talritra.Control.Model
         {
             T item = this[index];
 
-            item.IsActiveChanged -= OnIsActiveChanged;
-
             if (item.IsActive)
                 Active = default(T);
+
+            item.IsActiveChanged -= OnIsActiveChanged;
 
             base.RemoveItem(index);
         }
@@ -55,16 +55,17 @@ namespace Talritra.Control.Model
             if(item != null)
             {
                 T prevItem = this[index];
-                prevItem.IsActiveChanged -= OnIsActiveChanged;
 
                 base.SetItem(index, item);
+
+                item.IsActiveChanged += OnIsActiveChanged;
 
                 // If the replaced slot held the active item, the replacement becomes Active and is
                 // switched on even if it arrived inactive.
                 if (prevItem.IsActive || item.IsActive)
                     Active = item;
 
-                item.IsActiveChanged += OnIsActiveChanged;
+                prevItem.IsActiveChanged -= OnIsActiveChanged;
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using Talritra.Control.Model;
 
 namespace Talritra.Control.ViewModel
@@ -30,8 +31,11 @@ namespace Talritra.Control.ViewModel
 
                     model = value;
 
-                    // Cleared before rebuilding so wrappers of the old model never remain.
-                    // Existing items are wrapped before subscribing to further changes.
+                    // Cleared before rebuilding so wrappers of the old model never remain; they are
+                    // disposed so the old items drop their handlers. Existing items are wrapped
+                    // before subscribing to further changes.
+                    foreach (IImageItem<T> item in this)
+                        item.Dispose();
                     Clear();
 
                     if (model != null)
@@ -44,6 +48,10 @@ namespace Talritra.Control.ViewModel
                         model.CollectionChanged += OnModelChanged;
                         model.ActiveChanged += OnActiveChanged;
                     }
+
+                    // The new model brings its own emptiness and active item.
+                    this.OnPropertyChanged(new PropertyChangedEventArgs(nameof(IsEmpty)));
+                    ActiveChanged?.Invoke(this, Active);
                 }
             }
         }

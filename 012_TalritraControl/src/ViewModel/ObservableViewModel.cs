@@ -32,8 +32,10 @@ namespace Talritra.Control.ViewModel
                 case NotifyCollectionChangedAction.Remove:
                     Remove(e.OldItems);
                     break;
-                // A move is handled as a removal followed by an insert at the new index.
+                // A move or a replacement is handled as a removal followed by an insert at the new
+                // index.
                 case NotifyCollectionChangedAction.Move:
+                case NotifyCollectionChangedAction.Replace:
                     Remove(e.OldItems);
                     Add(e.NewStartingIndex, e.NewItems);
                     break;

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
+using Group = Brivavel.Most.Modification.Model.Group;
+using Groups = Brivavel.Most.Modification.Model.Groups;
+using GroupItems = Talritra.Control.ViewModel.ImageItems<Brivavel.Most.Modification.Model.Group>;
 using InstallFactory = Brivavel.Most.Modification.Install.Factory;
 using InstallModel = Brivavel.Most.Modification.Install.Model;
 using Modifications = Brivavel.Most.Modification.Model.Modifications;
@@ -106,6 +109,45 @@ namespace Brivavel.Most.Tests.Modification
             Assert.Equal(InstallModel.States.Update, update.State);
             Assert.Equal(1, update.Update);
             Assert.Equal(20, update.UpdateDownload);
+        }
+
+        [Fact]
+        public void GroupsTakenOutNoLongerDriveTheActiveGroup()
+        {
+            var removed = new Group("Crosshair", true);
+            var replaced = new Group("HudLib", true);
+            var replacement = new Group("Sound");
+            var groups = new Groups { removed };
+
+            groups.Remove(removed);
+            groups.Add(replaced);
+            groups[0] = replacement;
+            groups.Remove(replacement);
+            removed.IsActive = true;
+            replaced.IsActive = false;
+            replaced.IsActive = true;
+            replacement.IsActive = false;
+            replacement.IsActive = true;
+
+            Assert.Empty(groups);
+            Assert.Null(groups.Active);
+        }
+
+        [Fact]
+        public void GroupListFollowsANewModelAndAReplacedGroup()
+        {
+            var groups = new Groups { new Group("Crosshair"), new Group("HudLib", true) };
+            var list = new GroupItems();
+            var changes = new List<string>();
+            ((System.ComponentModel.INotifyPropertyChanged)list).PropertyChanged += (sender, e) => changes.Add(e.PropertyName);
+            list.ActiveChanged += (sender, item) => changes.Add(item.Key);
+
+            list.Model = groups;
+            groups[0] = new Group("Sound");
+
+            Assert.Equal(new[] { "Sound", "HudLib" }, list.Select(item => item.Key));
+            Assert.Contains("IsEmpty", changes);
+            Assert.Contains("HudLib", changes);
         }
     }
 }
