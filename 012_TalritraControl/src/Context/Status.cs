@@ -103,7 +103,7 @@ namespace Talritra.Control.Context
         public void Dispose()
         {
             this.View = null;
-            this.Model = null;
+            this.Model.Clear();
         }
 
         public ContentControl View
