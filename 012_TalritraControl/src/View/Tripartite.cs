@@ -60,17 +60,20 @@ namespace Talritra.Control.View
             this.NearSide?.Measure(InfinitySize);
             this.DownSide?.Measure(InfinitySize);
 
-            Size centralSize = new Size(availableSize.Width - (this.NearSide?.DesiredSize.Width ?? 0), availableSize.Height - (this.DownSide?.DesiredSize.Height ?? 0));
+            Size centralSize = new Size(System.Math.Max(0, availableSize.Width - (this.NearSide?.DesiredSize.Width ?? 0)), System.Math.Max(0, availableSize.Height - (this.DownSide?.DesiredSize.Height ?? 0)));
 
             this.CentralSide?.Measure(centralSize);
 
-            // Claims the whole available size whatever the children want.
-            return availableSize;
+            // Claims the whole available size whatever the children want; where the space is
+            // unlimited it takes the sides' natural size instead.
+            Size naturalSize = new Size((this.NearSide?.DesiredSize.Width ?? 0) + (this.CentralSide?.DesiredSize.Width ?? 0), System.Math.Max(this.NearSide?.DesiredSize.Height ?? 0, (this.CentralSide?.DesiredSize.Height ?? 0) + (this.DownSide?.DesiredSize.Height ?? 0)));
+
+            return new Size(double.IsInfinity(availableSize.Width) ? naturalSize.Width : availableSize.Width, double.IsInfinity(availableSize.Height) ? naturalSize.Height : availableSize.Height);
         }
 
         protected override Size ArrangeOverride(Size finalSize)
         {
-            Size centralSize = this.CentralSide?.DesiredSize ?? Size.Empty;
+            Size centralSize = this.CentralSide?.DesiredSize ?? new Size();
             
             // CentralSide is anchored to the right edge at its desired size. For 800x600 and a
             // desired 600x500, it sits at (200,0), NearSide gets 200x600, and DownSide gets
