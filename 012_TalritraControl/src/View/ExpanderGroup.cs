@@ -19,13 +19,13 @@ namespace Talritra.Control.View
 
         private void OnExpanded(object sender, RoutedEventArgs e)
         {
-            if (e.Source is Expander expanded)
+            if (sender is Expander expanded)
             {
                 // Collapses every other expander so at most one stays open. Collapsing raises no
                 // Expanded event, so this does not cascade.
-                foreach (Expander expander in this.Children)
+                foreach (UIElement child in this.Children)
                 {
-                    if (expander != null)
+                    if (child is Expander expander)
                     {
                         if (expander != expanded)
                             expander.IsExpanded = false;
