@@ -80,6 +80,8 @@ namespace Brivavel.Most.Tests.Modification
         {
             Modifications installed = Install();
             Modifications selected = (Modifications)installed.Clone();
+            selected.Single().Package[0].Path = "1.0.0/mods/a.zip";
+            selected.Single().Package[0].Size = 20;
             var rules = Brivavel.Most.Configuration.Factory.HashCodeRules.Generate(null);
             var names = new HashSet<string> { "modA" };
             Write("gui/readme.txt", "read me");
@@ -91,6 +93,7 @@ namespace Brivavel.Most.Tests.Modification
             Assert.Equal(InstallModel.States.Unknown, unchanged.State);
             Assert.Equal(InstallModel.States.Update, changed.State);
             Assert.Equal(1, changed.Restore);
+            Assert.Equal(20, changed.RestoreDownload);
         }
 
         [Fact]
