@@ -90,8 +90,7 @@ namespace Brivavel.Most.Modification.Model
             }
         }
         /// <summary>
-        /// The cached hashes are compared first; sets with equal hashes match only when their
-        /// members are equal too.
+        /// A match is equality: see Equals.
         /// </summary>
         public Boolean Match(Modifications modifications)
         {
@@ -99,7 +98,7 @@ namespace Brivavel.Most.Modification.Model
             {
                 return false;
             }
-            return this.GetHashCode() == modifications.GetHashCode() && this.SetEquals(modifications);
+            return this.Equals(modifications);
         }
         public Boolean MatchNames(Modifications modifications)
         {
@@ -109,6 +108,10 @@ namespace Brivavel.Most.Modification.Model
             }
             return this.GetNamesHashCode() == modifications.GetNamesHashCode();
         }
+        /// <summary>
+        /// The cached hashes are compared first; sets with equal hashes are equal only when their
+        /// members are equal too.
+        /// </summary>
         public override Boolean Equals(Object? obj)
         {
             if (obj is Modifications otherModifications)
