@@ -85,7 +85,7 @@ namespace Brivavel.Most.Tests.App
             string folder = System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(source), "..", "..", ".."));
             XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
             var dictionary = new Hashtable();
-            foreach (XElement item in XDocument.Load(System.IO.Path.Combine(folder, "014_BrivavelMost", "src", "Resources", "lang." + name + ".xaml")).Root.Elements())
+            foreach (XElement item in XDocument.Load(System.IO.Path.Combine(folder, "Brivavel.Most", "src", "Resources", "lang." + name + ".xaml")).Root.Elements())
             {
                 dictionary.Add((string)item.Attribute(x + "Key"), item.Value);
             }
