@@ -78,7 +78,7 @@ namespace Brivavel.Most.Tests.App
         }
 
         /// <summary>
-        /// Reads a language dictionary of 014 from the source tree, found from this file's path.
+        /// Reads a language dictionary of Brivavel.Most from the source tree, found from this file's path.
         /// </summary>
         private static Hashtable Dictionary(string name, [CallerFilePath] string source = null)
         {
