@@ -244,8 +244,8 @@ public partial class View : System.Windows.Controls.UserControl
         {
             return;
         }
-        object v = (sender as System.Windows.FrameworkElement)?.DataContext;
-        Brivavel.Most.DarkFlat.Modifications.Item.ViewModel item = (v as Brivavel.Most.DarkFlat.Modifications.Item.ViewModel)?.Selected;
+        object dataContext = (sender as System.Windows.FrameworkElement)?.DataContext;
+        Brivavel.Most.DarkFlat.Modifications.Item.ViewModel item = (dataContext as Brivavel.Most.DarkFlat.Modifications.Item.ViewModel)?.Selected;
         string path = null;
         if (item != null && item.HasMovie)
         {
@@ -264,9 +264,9 @@ public partial class View : System.Windows.Controls.UserControl
                 catch (OperationCanceledException)
                 {
                 }
-                catch (Exception y)
+                catch (Exception exception)
                 {
-                    Talritra.Logger.Log(new CannotOpenUrl(item.Movie, y));
+                    Talritra.Logger.Log(new CannotOpenUrl(item.Movie, exception));
                 }
             }
             _downloadToken = null;
@@ -288,9 +288,9 @@ public partial class View : System.Windows.Controls.UserControl
 
     private void ImagePanel_TargetUpdated(object sender, DataTransferEventArgs e)
     {
-        object v = (sender as System.Windows.FrameworkElement)?.DataContext;
-        Brivavel.Most.DarkFlat.Modifications.Item.ViewModel s = (v as Brivavel.Most.DarkFlat.Modifications.Item.ViewModel)?.Selected;
-        if (s != null && s.HasMovie)
+        object dataContext = (sender as System.Windows.FrameworkElement)?.DataContext;
+        Brivavel.Most.DarkFlat.Modifications.Item.ViewModel selected = (dataContext as Brivavel.Most.DarkFlat.Modifications.Item.ViewModel)?.Selected;
+        if (selected != null && selected.HasMovie)
         {
             this.movieButton.Visibility = System.Windows.Visibility.Visible;
             this.progressArea.Visibility = System.Windows.Visibility.Hidden;
@@ -560,17 +560,17 @@ public partial class View : System.Windows.Controls.UserControl
 
     private void OnUrlClick(object sender, MouseButtonEventArgs e)
     {
-        object v = (sender as System.Windows.FrameworkElement)?.DataContext;
-        Brivavel.Most.DarkFlat.Modifications.Item.ViewModel s = (v as Brivavel.Most.DarkFlat.Modifications.Item.ViewModel)?.Selected;
-        if (s != null && s.HasUrl)
+        object dataContext = (sender as System.Windows.FrameworkElement)?.DataContext;
+        Brivavel.Most.DarkFlat.Modifications.Item.ViewModel selected = (dataContext as Brivavel.Most.DarkFlat.Modifications.Item.ViewModel)?.Selected;
+        if (selected != null && selected.HasUrl)
         {
             try
             {
-                System.Diagnostics.Process.Start(s.Url);
+                System.Diagnostics.Process.Start(selected.Url);
             }
-            catch (Exception y)
+            catch (Exception exception)
             {
-                Talritra.Logger.Log(new CannotOpenUrl(s.Url, y));
+                Talritra.Logger.Log(new CannotOpenUrl(selected.Url, exception));
             }
         }
     }
@@ -582,9 +582,9 @@ public partial class View : System.Windows.Controls.UserControl
             System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(e.Uri.AbsoluteUri));
             e.Handled = true;
         }
-        catch (Exception y)
+        catch (Exception exception)
         {
-            Talritra.Logger.Log(new CannotOpenUrl(e.Uri.AbsoluteUri, y));
+            Talritra.Logger.Log(new CannotOpenUrl(e.Uri.AbsoluteUri, exception));
         }
     }
 

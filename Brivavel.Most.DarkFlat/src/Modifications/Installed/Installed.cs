@@ -1062,7 +1062,7 @@ namespace Brivavel.Most.DarkFlat.Modifications.Handler
 
     #region Sub handlers
 
-    private void DoInstall(object x, EventArgs parameter)
+    private void DoInstall(object sender, EventArgs parameter)
     {
       try
       {
