@@ -31,7 +31,7 @@ namespace Brivavel.Most.DarkFlat.Modifications.Item
 		/// </summary>
 		public static ViewModel Generate(string language, string group, Engine.Model.Client client)
 		{
-			ViewModel materials = null;
+			ViewModel viewModel = null;
 			try
 			{
 				if (!string.IsNullOrEmpty(group)&&client!=null)
@@ -48,23 +48,23 @@ namespace Brivavel.Most.DarkFlat.Modifications.Item
 
 							// The root reuses the client's selected-modifications set, so checking
 							// items changes the client's selection directly.
-							materials=Build(language, hit, new ViewModel(client.Modifications.Selected, modification, isReadOnly));
+							viewModel=Build(language, hit, new ViewModel(client.Modifications.Selected, modification, isReadOnly));
 
 							foreach (Brivavel.Most.Configuration.Model.Item item in hit.Items)
-								materials.Add(Generate(language, realm, isReadOnly, client.Transactions, materials, item));
+								viewModel.Add(Generate(language, realm, isReadOnly, client.Transactions, viewModel, item));
 
 							// The root starts selected; this also clears its unseen-update marker
 							// if present.
-							materials.Selected=materials;
+							viewModel.Selected=viewModel;
 						}
 					}
 			}
 			catch (Exception e)
 			{
-				materials=null;
+				viewModel=null;
 				Logger.Log("Modifications: Generate ViewModel failed", e);
 			}
-			return materials;
+			return viewModel;
 		}
 
 		private static ViewModel Generate(string language, string realm, bool isReadOnly, Engine.Model.Client.ClientTransactions transactions, ViewModel parent, Brivavel.Most.Configuration.Model.Item model)
