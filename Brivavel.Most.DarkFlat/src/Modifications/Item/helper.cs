@@ -457,7 +457,7 @@ namespace Brivavel.Most.DarkFlat.Modifications.Item
 
 		/// <summary>
 		/// Derives the status from the children. Any partially checked child makes this node
-		/// partial. Counters named unchecked actually count checked children. With exclusive
+		/// partial. With exclusive
 		/// children: one checked plus all list items checked gives Checked; fewer list items gives
 		/// Partial. With no exclusive children: all list items checked gives Checked, some gives
 		/// Partial, none gives Unchecked. A leaf comes out Unchecked.
@@ -471,8 +471,8 @@ namespace Brivavel.Most.DarkFlat.Modifications.Item
 			int exclusiveItemsCount=0;
 			int checklistItemsCount=0;
 
-			int uncheckedExclusiveItemsCount=0;
-			int uncheckedChecklistItemsCount=0;
+			int checkedExclusiveItemsCount=0;
+			int checkedChecklistItemsCount=0;
 			foreach (ViewModel child in this)
 			{ 
 				if (child.Status==ItemStatus.PartiallyChecked)
@@ -485,13 +485,13 @@ namespace Brivavel.Most.DarkFlat.Modifications.Item
 				{
 					++exclusiveItemsCount;
 					if (child.Status!=ItemStatus.Unchecked)
-						++uncheckedExclusiveItemsCount;
+						++checkedExclusiveItemsCount;
 				}
 				else
 				{ 
 					++checklistItemsCount;
 					if (child.Status!=ItemStatus.Unchecked)
-						++uncheckedChecklistItemsCount;
+						++checkedChecklistItemsCount;
 				}
 			}
 
@@ -502,15 +502,15 @@ namespace Brivavel.Most.DarkFlat.Modifications.Item
 			else
 			if (exclusiveItemsCount>0)
 			{
-				if (uncheckedExclusiveItemsCount>0)
-					Status=uncheckedChecklistItemsCount<checklistItemsCount? ItemStatus.PartiallyChecked: ItemStatus.Checked;
+				if (checkedExclusiveItemsCount>0)
+					Status=checkedChecklistItemsCount<checklistItemsCount? ItemStatus.PartiallyChecked: ItemStatus.Checked;
 				else
-					Status=uncheckedChecklistItemsCount>0? ItemStatus.PartiallyChecked: ItemStatus.Unchecked;
+					Status=checkedChecklistItemsCount>0? ItemStatus.PartiallyChecked: ItemStatus.Unchecked;
 			}
 			else
-			if (uncheckedChecklistItemsCount>0)
+			if (checkedChecklistItemsCount>0)
 			{
-				Status=uncheckedChecklistItemsCount<checklistItemsCount? ItemStatus.PartiallyChecked: ItemStatus.Checked;
+				Status=checkedChecklistItemsCount<checklistItemsCount? ItemStatus.PartiallyChecked: ItemStatus.Checked;
 			}
 			else
 			{ 
