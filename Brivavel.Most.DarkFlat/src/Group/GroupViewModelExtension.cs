@@ -48,7 +48,7 @@ namespace Brivavel.Most.DarkFlat.Group
 		/// Возвращает количество модификаций в группе, установленных в клиенте
 		/// </summary>
 		/// <param name="groupVM">Модификационная группа, для которой нужно определить количество установленных модификаций</param>
-		public static int ActualSelectedModsCount(this ViewModel groupVM)
+		public static int ActualInstalledModsCount(this ViewModel groupVM)
 		{
 			DarkFlat.Modifications.Installed.ViewModel? installedList = GroupViewModelExtension.ActualInstalledModsGroup();
 
