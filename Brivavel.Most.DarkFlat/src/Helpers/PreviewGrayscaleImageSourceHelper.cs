@@ -22,8 +22,8 @@ namespace Brivavel.Most.DarkFlat.Helpers
                     return null;
                 FormatConvertedBitmap grayscaleBitmap = new FormatConvertedBitmap();
                 grayscaleBitmap.BeginInit();
-                // Load failures or a non-bitmap result end in the catch and return null.
-                grayscaleBitmap.Source = (BitmapSource)ImageItemConverter.Load(previewUrl);
+                // Load failures end in the catch and return null.
+                grayscaleBitmap.Source = ImageItemConverter.Load(previewUrl);
                 // Gray32Float drops colour while keeping fine tonal precision.
                 grayscaleBitmap.DestinationFormat = PixelFormats.Gray32Float;
                 grayscaleBitmap.EndInit();

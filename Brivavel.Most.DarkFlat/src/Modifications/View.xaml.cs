@@ -148,7 +148,7 @@ public partial class View : System.Windows.Controls.UserControl
                     viewModel != null
                         ? System.Windows.Visibility.Visible
                         : System.Windows.Visibility.Collapsed;
-                ((System.Windows.Controls.ScrollViewer)this.GroupPanel.ScrollViewerPanel).ScrollToHome();
+                this.GroupPanel.ScrollViewerPanel.ScrollToHome();
             }
         }
     }
@@ -284,7 +284,7 @@ public partial class View : System.Windows.Controls.UserControl
     }
 
     private void RefreshSettings()
-        => (((System.Windows.FrameworkElement)Brivavel.Most.Settings.Information.Context.View).DataContext as Brivavel.Most.Settings.Information.ViewModel).InvalidateVideoCacheInfo();
+        => (Brivavel.Most.Settings.Information.Context.View.DataContext as Brivavel.Most.Settings.Information.ViewModel).InvalidateVideoCacheInfo();
 
     private void ImagePanel_TargetUpdated(object sender, DataTransferEventArgs e)
     {
