@@ -61,8 +61,7 @@ namespace Brivavel.Most.DarkFlat.Groups
                 // up here without further changes; bindings get a fresh list each time.
                 var values = Enum.GetValues(typeof(SocialMediaType));
                 var types = values.Cast<SocialMediaType>();
-                IReadOnlyList<SocialMediaModel> list = types.Select(type => new SocialMediaModel(type)).ToList();
-                return list;
+                return types.Select(type => new SocialMediaModel(type)).ToList();
             }
         }
 

@@ -846,9 +846,7 @@ namespace Brivavel.Most.DarkFlat.Modifications.Installed.Files
       // raised on the first add only.
       var visibleChanged = this.Count == 0;
 
-      var vm = new Installed.File.ViewModel(name, new Installed.File.Size.ViewModel(expectedSize, actualSize), location);
-
-      Add(vm);
+      Add(new Installed.File.ViewModel(name, new Installed.File.Size.ViewModel(expectedSize, actualSize), location));
 
       if (visibleChanged == true)
       {
