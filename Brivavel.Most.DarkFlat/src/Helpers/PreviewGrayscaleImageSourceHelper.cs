@@ -29,7 +29,7 @@ namespace Brivavel.Most.DarkFlat.Helpers
                 grayscaleBitmap.EndInit();
                 // Freezing makes the bitmap usable from threads other than the one that built it.
                 grayscaleBitmap.Freeze();
-                return grayscaleBitmap;;
+                return grayscaleBitmap;
             }
             catch (Exception exception)
             {

@@ -164,7 +164,7 @@ namespace Brivavel.Most.DarkFlat.Helpers
 				modToSwitch.Status = DarkFlat.Modifications.Item.ViewModel.ItemStatus.Unchecked;
 
 			if (modToSwitch != null && modToSwitch.IsEnabled && modToSwitch.IsLeaf)
-				modToSwitch?.SwitchStatus();;
+				modToSwitch?.SwitchStatus();
 
 
 			// The installed-list item flips its own ready state after the tree node is updated.
