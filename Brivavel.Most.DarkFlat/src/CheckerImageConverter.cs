@@ -82,7 +82,7 @@ namespace Brivavel.Most.DarkFlat
                         return (int)Index.Unchecked;
             }
 
-            return 0;
+            return (int)Index.Unchecked;
         }
     }
 }
