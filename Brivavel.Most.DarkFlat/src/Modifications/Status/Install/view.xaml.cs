@@ -10,7 +10,7 @@ namespace Brivavel.Most.DarkFlat.Modifications.Status.Install
 	public partial class View: UserControl
 	{
 		/// <summary>
-		/// The layout is empty; the control only reserves its place in the status view.
+		/// The layout shows the metrics and state with the install and continue buttons.
 		/// </summary>
 		public View()
 		{
