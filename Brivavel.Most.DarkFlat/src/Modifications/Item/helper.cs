@@ -31,7 +31,7 @@ namespace Brivavel.Most.DarkFlat.Modifications.Item
 		/// </summary>
 		public static ViewModel Generate(string language, string group, Engine.Model.Client client)
 		{
-			ViewModel materials = null;
+			ViewModel viewModel = null;
 			try
 			{
 				if (!string.IsNullOrEmpty(group)&&client!=null)
@@ -48,23 +48,23 @@ namespace Brivavel.Most.DarkFlat.Modifications.Item
 
 							// The root reuses the client's selected-modifications set, so checking
 							// items changes the client's selection directly.
-							materials=Build(language, hit, new ViewModel(client.Modifications.Selected, modification, isReadOnly));
+							viewModel=Build(language, hit, new ViewModel(client.Modifications.Selected, modification, isReadOnly));
 
 							foreach (Brivavel.Most.Configuration.Model.Item item in hit.Items)
-								materials.Add(Generate(language, realm, isReadOnly, client.Transactions, materials, item));
+								viewModel.Add(Generate(language, realm, isReadOnly, client.Transactions, viewModel, item));
 
 							// The root starts selected; this also clears its unseen-update marker
 							// if present.
-							materials.Selected=materials;
+							viewModel.Selected=viewModel;
 						}
 					}
 			}
 			catch (Exception e)
 			{
-				materials=null;
+				viewModel=null;
 				Logger.Log("Modifications: Generate ViewModel failed", e);
 			}
-			return materials;
+			return viewModel;
 		}
 
 		private static ViewModel Generate(string language, string realm, bool isReadOnly, Engine.Model.Client.ClientTransactions transactions, ViewModel parent, Brivavel.Most.Configuration.Model.Item model)
@@ -457,7 +457,7 @@ namespace Brivavel.Most.DarkFlat.Modifications.Item
 
 		/// <summary>
 		/// Derives the status from the children. Any partially checked child makes this node
-		/// partial. Counters named unchecked actually count checked children. With exclusive
+		/// partial. With exclusive
 		/// children: one checked plus all list items checked gives Checked; fewer list items gives
 		/// Partial. With no exclusive children: all list items checked gives Checked, some gives
 		/// Partial, none gives Unchecked. A leaf comes out Unchecked.
@@ -471,8 +471,8 @@ namespace Brivavel.Most.DarkFlat.Modifications.Item
 			int exclusiveItemsCount=0;
 			int checklistItemsCount=0;
 
-			int uncheckedExclusiveItemsCount=0;
-			int uncheckedChecklistItemsCount=0;
+			int checkedExclusiveItemsCount=0;
+			int checkedChecklistItemsCount=0;
 			foreach (ViewModel child in this)
 			{ 
 				if (child.Status==ItemStatus.PartiallyChecked)
@@ -485,13 +485,13 @@ namespace Brivavel.Most.DarkFlat.Modifications.Item
 				{
 					++exclusiveItemsCount;
 					if (child.Status!=ItemStatus.Unchecked)
-						++uncheckedExclusiveItemsCount;
+						++checkedExclusiveItemsCount;
 				}
 				else
 				{ 
 					++checklistItemsCount;
 					if (child.Status!=ItemStatus.Unchecked)
-						++uncheckedChecklistItemsCount;
+						++checkedChecklistItemsCount;
 				}
 			}
 
@@ -502,15 +502,15 @@ namespace Brivavel.Most.DarkFlat.Modifications.Item
 			else
 			if (exclusiveItemsCount>0)
 			{
-				if (uncheckedExclusiveItemsCount>0)
-					Status=uncheckedChecklistItemsCount<checklistItemsCount? ItemStatus.PartiallyChecked: ItemStatus.Checked;
+				if (checkedExclusiveItemsCount>0)
+					Status=checkedChecklistItemsCount<checklistItemsCount? ItemStatus.PartiallyChecked: ItemStatus.Checked;
 				else
-					Status=uncheckedChecklistItemsCount>0? ItemStatus.PartiallyChecked: ItemStatus.Unchecked;
+					Status=checkedChecklistItemsCount>0? ItemStatus.PartiallyChecked: ItemStatus.Unchecked;
 			}
 			else
-			if (uncheckedChecklistItemsCount>0)
+			if (checkedChecklistItemsCount>0)
 			{
-				Status=uncheckedChecklistItemsCount<checklistItemsCount? ItemStatus.PartiallyChecked: ItemStatus.Checked;
+				Status=checkedChecklistItemsCount<checklistItemsCount? ItemStatus.PartiallyChecked: ItemStatus.Checked;
 			}
 			else
 			{ 
