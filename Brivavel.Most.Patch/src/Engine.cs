@@ -203,9 +203,9 @@ namespace Brivavel.Most.Patch
                 {
                     // Takes the first element among the nodes, whitespace text before it or not.
                     XElement addElement = nodes.OfType<XElement>().FirstOrDefault();
-                    foreach (XElement sourceElifeement in sourceElement.Elements())
+                    foreach (XElement sourceChild in sourceElement.Elements())
                     {
-                        if (XNode.DeepEquals(sourceElifeement, addElement))
+                        if (XNode.DeepEquals(sourceChild, addElement))
                         {
                             return false;
                         }
