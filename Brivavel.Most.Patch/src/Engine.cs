@@ -27,9 +27,8 @@ namespace Brivavel.Most.Patch
             {
                 // Every top-level XElement resolves its XPath from the document root; only nested
                 // XElements are relative to their parent match.
-                XNode source = document.Original;
                 // Null here means IfExist skipped the target, and Element.Patch then does nothing.
-                XElement sourceElement = patch[source, patchElement];
+                XElement sourceElement = patch[document.Original, patchElement];
                 Element.Patch(patch, sourceElement, patchElement);
             }
         }
@@ -188,9 +187,8 @@ namespace Brivavel.Most.Patch
 
             private static void Remove(Model.Patch patch, XElement sourceElement, XElement patchElement)
             {
-                XElement element = patch[sourceElement, patchElement];
                 // Null means IfExist skipped a missing target.
-                element?.Remove();
+                patch[sourceElement, patchElement]?.Remove();
             }
 
             /// <summary>

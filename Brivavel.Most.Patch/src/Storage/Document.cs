@@ -12,8 +12,7 @@ namespace Brivavel.Most.Patch.Storage
         public static Model.Document Load(string path, string encodingName = null)
         {
             // Any read or parse failure is rethrown as CannotLoadFile carrying the path.
-            System.Xml.Linq.XDocument original = XDocument.Load(path, encodingName);
-            return Factory.Document.Generate(path, original);
+            return Factory.Document.Generate(path, XDocument.Load(path, encodingName));
         }
 
         /// <summary>

@@ -12,8 +12,7 @@ namespace Brivavel.Most.Patch.Storage
         /// </summary>
         public static Model.Patches Load(string path)
         {
-            System.Xml.Linq.XDocument document = XDocument.Load(path);
-            return Factory.Patches.Generate(path, document);
+            return Factory.Patches.Generate(path, XDocument.Load(path));
         }
     }
 }
