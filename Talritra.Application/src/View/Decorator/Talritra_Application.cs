@@ -126,12 +126,12 @@ namespace Talritra.Application.View.Decorator
         static ResizeBorder()
         {
             DefaultCornerLength = 5;
-            System.Windows.FrameworkPropertyMetadata metadata1 = new System.Windows.FrameworkPropertyMetadata(DefaultThickness);
+            System.Windows.FrameworkPropertyMetadata metadata = new System.Windows.FrameworkPropertyMetadata(DefaultThickness);
             ThicknessProperty = System.Windows.DependencyProperty.Register("Thickness", typeof(System.Windows.Thickness),
-                typeof(ResizeBorder), metadata1);
-            metadata1 = new System.Windows.FrameworkPropertyMetadata(DefaultCornerLength);
+                typeof(ResizeBorder), metadata);
+            metadata = new System.Windows.FrameworkPropertyMetadata(DefaultCornerLength);
             CornerLengthProperty = System.Windows.DependencyProperty.Register("CornerLength", typeof(System.Double),
-                typeof(ResizeBorder), metadata1);
+                typeof(ResizeBorder), metadata);
         }
 
         protected System.Windows.Input.Cursor PreviousCursor;
@@ -995,9 +995,9 @@ namespace Talritra.Application.Model
         {
             if (_currentApp.MainWindow.Window is object)
             {
-                System.Windows.UIElement uIElement = _currentApp.MainWindow.Window.Content as System.Windows.UIElement;
+                System.Windows.UIElement content = _currentApp.MainWindow.Window.Content as System.Windows.UIElement;
                 _currentApp.MainWindow.Window.Content = default;
-                _currentApp.MainWindow.Window.Content = GenerateDecorator(uIElement, messageBox);
+                _currentApp.MainWindow.Window.Content = GenerateDecorator(content, messageBox);
                 System.Windows.Input.CommandManager.InvalidateRequerySuggested();
             }
         }
@@ -1009,9 +1009,9 @@ namespace Talritra.Application.Model
         {
             if (_currentApp.MainWindow.Window is object)
             {
-                object uIElement = _currentApp.MainWindow.Window.Content;
+                object content = _currentApp.MainWindow.Window.Content;
                 _currentApp.MainWindow.Window.Content = default;
-                _currentApp.MainWindow.Window.Content = DestroyDecorator(uIElement);
+                _currentApp.MainWindow.Window.Content = DestroyDecorator(content);
             }
         }
 
