@@ -57,8 +57,7 @@ namespace Talritra.Application.View.Decorator
         //     The mouse position.
         public void ResizeWindow(System.Windows.Window parentWindow, System.Windows.Point position)
         {
-            ResizeBorderEventArgs e = new ResizeBorderEventArgs(ResizeBorderEvent, parentWindow, position);
-            RaiseEvent(e);
+            RaiseEvent(new ResizeBorderEventArgs(ResizeBorderEvent, parentWindow, position));
         }
         //
         // Résumé:
@@ -193,8 +192,7 @@ namespace Talritra.Application.View.Decorator
         {
             if (Window != null)
             {
-                System.Windows.Window currentWindow = Window;
-                currentWindow.Unloaded += OnUnloaded;
+                Window.Unloaded += OnUnloaded;
             }
         }
 
