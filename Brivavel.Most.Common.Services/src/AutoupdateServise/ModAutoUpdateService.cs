@@ -75,7 +75,7 @@ namespace Brivavel.Most.Common.Services.AutoupdateServise
             if (!_timer.Enabled)
             {
                 _timer.Start();
-                _logger.Log($"Фоновая автоматическая проверка обновлений включена. Интервал обновления {Utilites.UtiPuti.GetTimeString(_timer.Interval)}");
+                _logger.Log($"Фоновая автоматическая проверка обновлений включена. Интервал обновления {Utilites.ServiceHelpers.GetTimeString(_timer.Interval)}");
             }
         }
 

@@ -162,7 +162,7 @@ namespace Brivavel.Most.DarkFlat.MainWindow.ViewModels
 
         /// <summary>
         /// Up to three attempts, and attempts two and three wait a delay from
-        /// UtiPuti.CalculateExponentialBackoff first. Async void, so callers cannot await it and no
+        /// ServiceHelpers.CalculateExponentialBackoff first. Async void, so callers cannot await it and no
         /// exception may escape.
         /// </summary>
         private async void ExecuteInformationMenu()
@@ -176,7 +176,7 @@ namespace Brivavel.Most.DarkFlat.MainWindow.ViewModels
                 {
                     if (retryCount > 0)
                     {
-                        int delayMs = UtiPuti.CalculateExponentialBackoff(retryCount, 500, 1000);
+                        int delayMs = ServiceHelpers.CalculateExponentialBackoff(retryCount, 500, 1000);
                         Logger.Log($"[ExecuteInformationMenu] Повторная попытка {retryCount}/{maxRetries} через {delayMs}мс...");
                         await System.Threading.Tasks.Task.Delay(delayMs);
                     }
@@ -184,7 +184,7 @@ namespace Brivavel.Most.DarkFlat.MainWindow.ViewModels
                     await ExecuteGoToInformationMenu();
                     return; // Успешно выполнено, выходим из метода
                 }
-                catch (Exception ex) when (retryCount < maxRetries - 1 && !UtiPuti.IsFatalException(ex))
+                catch (Exception ex) when (retryCount < maxRetries - 1 && !ServiceHelpers.IsFatalException(ex))
                 {
                     Logger.Log($"[ExecuteInformationMenu] Ошибка (попытка {retryCount + 1}): {ex.Message}");
                     // Продолжаем цикл для повторной попытки

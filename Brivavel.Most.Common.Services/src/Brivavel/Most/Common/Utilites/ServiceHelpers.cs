@@ -8,7 +8,7 @@ namespace Brivavel.Most.Common.Utilites
     /// Small helpers shared by the services: durations for the log, retry delays and the test for
     /// errors that must not be retried.
     /// </summary>
-    public static class UtiPuti
+    public static class ServiceHelpers
     {
         /// <summary>
         /// Milliseconds as days, hours, minutes and seconds, leaving out zero parts, for example
