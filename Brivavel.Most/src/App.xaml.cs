@@ -54,12 +54,12 @@ namespace Brivavel.Most
                 // Each part runs on the dispatcher. Main view display waits for initialization,
                 // view creation and the splash's own task; the continuation runs on the UI thread.
                 // Failures are logged and swallowed, so base.OnStartup still runs.
-                await Task.WhenAll(InitAppTask(e.Args), CreateMainViewTask(), view.Task).ContinueWith((System.Action<Task>)(task =>
+                await Task.WhenAll(InitAppTask(e.Args), CreateMainViewTask(), view.Task).ContinueWith(task =>
                 {
                     view.Close();
                     task.GetAwaiter().GetResult();
                     this.ShowMainView();
-                }), TaskScheduler.FromCurrentSynchronizationContext());
+                }, TaskScheduler.FromCurrentSynchronizationContext());
             }
             catch (Exception ex)
             {
@@ -108,10 +108,10 @@ namespace Brivavel.Most
 
                 ConfigurationStorage.Path = dataPath;
 
-                ServiceLocator.ConfigureServices((System.Action<ServiceCollection>)(services =>
+                ServiceLocator.ConfigureServices(services =>
                 {
                     this.ConfigureServices(dataPath, services);
-                }));
+                });
 
                 Talritra.Application.Language.Languages = new List<Talritra.Application.Model.Language>() {
                     new Talritra.Application.Model.Language("ru-RU", "Русский", Talritra.Application.Language.Find("/Resources/lang.ru-RU.xaml")),
@@ -123,7 +123,7 @@ namespace Brivavel.Most
                 string config = ConfigurationHelper.GetConfiguration(ConfigurationType.Network);
                 Host.Initialize(weblink, config, replay);
 
-                _currentApp.Initialize(Talritra.Most.Data.Id, (AssemblyInfo)Factory.AssemblyInfo(), dataPath);
+                _currentApp.Initialize(Talritra.Most.Data.Id, Factory.AssemblyInfo(), dataPath);
                 _logger?.Log("Start: " + _currentApp.AssemblyInfo.Assembly.Location);
                 _logger?.Log("Id: " + _currentApp.Id.ToString().ToUpper());
             }
@@ -151,15 +151,15 @@ namespace Brivavel.Most
 
         private void ConfigureServices(string dataPath, ServiceCollection services)
         {
-            ServiceCollectionServiceExtensions.AddSingleton<CurrentApplication>((IServiceCollection)services);
-            ServiceCollectionServiceExtensions.AddSingleton<IDialogService, DialogService>((IServiceCollection)services);
+            ServiceCollectionServiceExtensions.AddSingleton<CurrentApplication>(services);
+            ServiceCollectionServiceExtensions.AddSingleton<IDialogService, DialogService>(services);
 
             // The factory returns whatever _logger holds at resolution. _logger is set before
             // services are configured.
-            ServiceCollectionServiceExtensions.AddSingleton<ILogger>((IServiceCollection)services, (Func<IServiceProvider, ILogger>)(x =>
+            ServiceCollectionServiceExtensions.AddSingleton<ILogger>(services, x =>
             {
                 return _logger;
-            }));
+            });
 
             ServiceLocatorExtension.ConfigureServices(services);
         }
