@@ -51,8 +51,7 @@ namespace Brivavel.Most.Background
                 // the full size.
                 Model.Reset( transactions.Size, transactions.DownloadSize );
 
-                var loseTransactions = BulkDownloadAsync( transactions ).Result;
-                foreach( var transaction in loseTransactions )
+                foreach( var transaction in BulkDownloadAsync( transactions ).Result )
                 {
                     try
                     {

@@ -116,9 +116,7 @@ namespace Brivavel.Most.Background.TraceRoute
 
                 if( ttl < MaxHops )
                 {
-                    var resolved = Resolve( hostNameOrAddress, ttl + 1 );
-
-                    addresses.AddRange( resolved );
+                    addresses.AddRange( Resolve( hostNameOrAddress, ttl + 1 ) );
                 }
             }
             else
@@ -132,9 +130,7 @@ namespace Brivavel.Most.Background.TraceRoute
         private IPAddress[] Trace( IPHostEntry host )
         {
             // The TTL starts at 1, so the first reply comes from the nearest router.
-            var addresses = Resolve( host.HostName, 1 );
-
-            return addresses.ToArray();
+            return Resolve( host.HostName, 1 ).ToArray();
         }
 
         private Model.States Trace()
