@@ -307,8 +307,7 @@ namespace Brivavel.Most.Modification.Install
                     this.Add(modification.Name);
                     if (!this.DownloadSizes.ContainsKey(modification.Name))
                     {
-                        Int64 downloadSize = this.GetModificationDownloadSize(modification, cachePath);
-                        this.DownloadSizes.Add(modification.Name, downloadSize);
+                        this.DownloadSizes.Add(modification.Name, this.GetModificationDownloadSize(modification, cachePath));
                     }
                 }
 
@@ -330,8 +329,7 @@ namespace Brivavel.Most.Modification.Install
                     {
                         if (!this.DownloadSizes.ContainsKey(modification.Name))
                         {
-                            Int64 downloadSize = this.GetModificationDownloadSize(modification, cachePath);
-                            this.DownloadSizes.Add(modification.Name, downloadSize);
+                            this.DownloadSizes.Add(modification.Name, this.GetModificationDownloadSize(modification, cachePath));
                         }
                     }
                     return this.DownloadSize;

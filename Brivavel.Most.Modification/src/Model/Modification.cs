@@ -28,14 +28,13 @@ namespace Brivavel.Most.Modification.Model
         /// </summary>
         public virtual Object Clone()
         {
-            var c = new Modification()
+            return new Modification()
             {
                 Name = Name,
                 Enabled = Enabled,
                 Package = (Files)Package.Clone(),
                 Patch = (File)Patch.Clone()
             };
-            return c;
         }
 
         public String Name { get; set; }

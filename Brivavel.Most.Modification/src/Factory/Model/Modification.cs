@@ -16,15 +16,13 @@ namespace Brivavel.Most.Modification.Factory.Model
                 return null;
             }
             
-            var m = new global::Brivavel.Model.Raw.Modification() 
+            return new global::Brivavel.Model.Raw.Modification() 
             {
                 Name = model.Name,
                 Enabled = Talritra.Factory.Attribute.Boolean.Generate(model.Enabled),
                 PackageTransactions = Package.Generate(model.Package),
                 PatchTransaction = model.Patch.Transaction == Brivavel.Most.Modification.Model.Modification.DefaultTransaction ? null : model.Patch.Transaction.ToString(),
             };
-
-            return m;
         }
 
         public static Brivavel.Most.Modification.Model.Modification? Generate(global::Brivavel.Model.Raw.Modification? rawModel)
@@ -34,7 +32,7 @@ namespace Brivavel.Most.Modification.Factory.Model
                 return null;
             }
 
-            var m = new Brivavel.Most.Modification.Model.Modification()
+            return new Brivavel.Most.Modification.Model.Modification()
             {
                 Name = rawModel.Name,
                 Enabled = Talritra.Factory.Attribute.Boolean.Generate(rawModel.Enabled),
@@ -44,7 +42,6 @@ namespace Brivavel.Most.Modification.Factory.Model
                     Transaction = String.IsNullOrEmpty(rawModel.PatchTransaction) ? Brivavel.Most.Modification.Model.Modification.DefaultTransaction : Int32.Parse(rawModel.PatchTransaction),
                 },
             };
-            return m;
         }
 
         public static class Package
@@ -72,8 +69,7 @@ namespace Brivavel.Most.Modification.Factory.Model
             {
                 if (package != null && package.Count > 0)
                 {
-                    var transactions = package.Select(file => file.Transaction.ToString());
-                    return String.Join(";", transactions);
+                    return String.Join(";", package.Select(file => file.Transaction.ToString()));
                 }
                 else
                 {
