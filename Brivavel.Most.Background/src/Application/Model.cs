@@ -46,7 +46,7 @@ namespace Brivavel.Most.Background.Application
         }
         Talritra.Application.Model.ValueQueue<States> state = new Talritra.Application.Model.ValueQueue<States>("Application", States.Unknown);
         /// <summary>
-        /// Read by Checker: when true, a required upgrade yields Download instead of Invitation.
+        /// Read by Checker: when true, a required upgrade yields Setup instead of Invitation.
         /// </summary>
         public bool WasInvitaion { get; set; }
     }
