@@ -44,7 +44,7 @@ namespace Brivavel.Most.Modification.Install
             
             // If any input is null, the model stays Unknown with zero counts and nothing is
             // logged.
-            if (names != null && selected != null && actual != null && (object)actualModsFiles != null && (object)expectedModsFiles != null)
+            if (names != null && selected != null && actual != null && actualModsFiles != null && expectedModsFiles != null)
             {
                 // Update runs when the disk listing is empty and so is the saved list, or when the
                 // saved list is empty, or when both match. Restore runs when they differ, or when
