@@ -19,39 +19,39 @@ namespace Brivavel.Most.Modification.Install
             Metrics.Clear();
 
             var model = new Model();
-            Files? actualModsFiles = null;
             Files? expectedModsFiles = null;
+            Files? actualModsFiles = null;
             
-            // The flag chooses which folder's pair of lists is compared. actualModsFiles holds the
-            // saved expected list and expectedModsFiles holds the disk listing.
+            // The flag chooses which folder's pair of lists is compared. expectedModsFiles holds the
+            // saved list and actualModsFiles holds the disk listing.
             if (!isResModsFolder)
             {
-                actualModsFiles = actual?.Files?.ModsExpected;
+                expectedModsFiles = actual?.Files?.ModsExpected;
             }
             else
             {
-                actualModsFiles = actual?.Files?.ResModsExpected;
+                expectedModsFiles = actual?.Files?.ResModsExpected;
             }
             
             if (!isResModsFolder)
             {
-                expectedModsFiles = actual?.Files?.ModsActual;
+                actualModsFiles = actual?.Files?.ModsActual;
             }
             else
             {
-                expectedModsFiles = actual?.Files?.ResModsActual;
+                actualModsFiles = actual?.Files?.ResModsActual;
             }
             
             // If any input is null, the model stays Unknown with zero counts and nothing is
             // logged.
-            if (names != null && selected != null && actual != null && actualModsFiles != null && expectedModsFiles != null)
+            if (names != null && selected != null && actual != null && expectedModsFiles != null && actualModsFiles != null)
             {
                 // Update runs when the disk listing is empty and so is the saved list, or when the
                 // saved list is empty, or when both match. Restore runs when they differ, or when
                 // the disk is empty but a saved list exists.
-                if (expectedModsFiles.IsEmpty)
+                if (actualModsFiles.IsEmpty)
                 {
-                    if(actualModsFiles.IsEmpty)
+                    if(expectedModsFiles.IsEmpty)
                     {
                         Factory.Update(model, selected, actual, names, cachePath);
                     }
@@ -60,14 +60,14 @@ namespace Brivavel.Most.Modification.Install
                         Factory.Restore(model, selected, actual, names, cachePath);
                     }
                 }
-                else if(actualModsFiles.IsEmpty)
+                else if(expectedModsFiles.IsEmpty)
                 {
                     Factory.Update(model, selected, actual, names, cachePath);
                 }
                 else 
                 {
                     // The comparison uses the caller's hashCodeRules.
-                    if(expectedModsFiles.Match(actualModsFiles, hashCodeRules))
+                    if(actualModsFiles.Match(expectedModsFiles, hashCodeRules))
                     {
                         Factory.Update(model, selected, actual, names, cachePath);
                     }
