@@ -21,7 +21,7 @@ namespace Brivavel.Most.Transactions.Putty.Storage
             }
             // Document is null exactly when Deserialize threw, so a false return always follows a
             // logged error.
-            return (object)document != null;
+            return document != null;
         }
 
         public static bool Save(Document document)
