@@ -6,7 +6,7 @@ using System.IO;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
-using CoreC = Brivavel.Most.Configuration.Storage.Raw.Storage.Cache;
+using Cache = Brivavel.Most.Configuration.Storage.Raw.Storage.Cache;
 using Raw = Brivavel.Most.Configuration.Model.Raw;
 using RawStorage = Brivavel.Most.Configuration.Storage.Raw;
 
@@ -64,8 +64,8 @@ namespace Brivavel.Most.Web
             {
                 // The old copy is removed before the directory is created, so a failed download
                 // never leaves the previous file looking current.
-                CoreC.File.Remove(Filename);
-                var localPath = CoreC.File.CreateDirectory(Filename);
+                Cache.File.Remove(Filename);
+                var localPath = Cache.File.CreateDirectory(Filename);
 
                 Logger.Log($"Load '{url}'");
 
@@ -73,7 +73,7 @@ namespace Brivavel.Most.Web
 
                 // The file is hidden only after a completed download, so a half-written file is
                 // never hidden.
-                CoreC.File.Hide(Filename);
+                Cache.File.Hide(Filename);
             }
             catch (Exception ex)
             {

@@ -8,7 +8,7 @@ using System.IO;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
-using CoreC = Brivavel.Most.Configuration.Storage.Raw.Storage.Cache;
+using Cache = Brivavel.Most.Configuration.Storage.Raw.Storage.Cache;
 using Raw = Brivavel.Most.Configuration.Model.Raw;
 using RawStorage = Brivavel.Most.Configuration.Storage.Raw;
 
@@ -94,15 +94,15 @@ namespace Brivavel.Most.Web
                 // relative to the cache root.
                 string relativePath =  Talritra.Factory.Path.Combine(version, Filename);
 
-                CoreC.File.Remove(relativePath);
+                Cache.File.Remove(relativePath);
 
-                var localPath = CoreC.File.CreateDirectory(relativePath);
+                var localPath = Cache.File.CreateDirectory(relativePath);
 
                 Logger.Log($"Load '{url}'");
 
                 await Talritra.Factory.Http.DownloadFileTransactionAsync(url, localPath, null, token);
 
-                CoreC.File.Hide(relativePath);
+                Cache.File.Hide(relativePath);
             }
             catch (Exception ex)
             {
