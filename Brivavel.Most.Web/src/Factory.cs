@@ -27,12 +27,10 @@ namespace Brivavel.Most.Web
             // taken.
             var servicePoint = ServicePointManager.FindServicePoint(new System.Uri(url));
 
-            var host = new IPHostEntry
+            return new IPHostEntry
             {
                 HostName = servicePoint.Address.Host
             };
-
-            return host;
         }
 
         public static IPHostEntry Resolve(IPHostEntry host)

@@ -29,9 +29,7 @@ namespace Brivavel.Most.Web
 
                         // The headers are copied because they belong to the client, which is
                         // disposed at the end of this block.
-                        var responseHeaders = new NameValueCollection(client.ResponseHeaders);
-
-                        files[url] = responseHeaders;
+                        files[url] = new NameValueCollection(client.ResponseHeaders);
                     }
                 }
                 catch (Exception ex)
