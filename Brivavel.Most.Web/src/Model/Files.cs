@@ -19,7 +19,7 @@ namespace Brivavel.Most.Web.Model
 
                     // Several values under one header key are joined with ", "; a key with no
                     // values shows as "key: ".
-                    var value = values == null || values.Length == 0 ? null : string.Join(", ", values.Select(v => v));
+                    var value = values == null || values.Length == 0 ? null : string.Join(", ", values);
 
                     var key = properties.GetKey(i);
 
