@@ -9,7 +9,7 @@ using Talritra;
 using Talritra.Application.Handler;
 using Clients = Brivavel.Most.Engine.Model.Clients;
 using Path = Talritra.Factory.Path;
-using TalritraClient = Brivavel.Most.Engine.Model.Client;
+using Client = Brivavel.Most.Engine.Model.Client;
 using Process = System.Diagnostics.Process;
 using Exception = System.Exception;
 
@@ -45,7 +45,7 @@ namespace Brivavel.Most.Engine.Handler.Model
 
         public Clients Model { get; set; }
 
-        private TalritraClient Client => Model?.Active;
+        private Client Client => Model?.Active;
 
         private void OnRunClient(object sender, ExecutedRoutedEventArgs e)
         {
@@ -109,7 +109,7 @@ namespace Brivavel.Most.Engine.Handler.Model
         /// launcher uses the game center API path on the "GameCenter" platform, matched without
         /// regard to case, and its launcher otherwise. Any other client runs its runner directly.
         /// </summary>
-        protected void StartClient(TalritraClient client, string arguments = null, bool shutdown = true)
+        protected void StartClient(Client client, string arguments = null, bool shutdown = true)
         {
             try
             {
@@ -162,7 +162,7 @@ namespace Brivavel.Most.Engine.Handler.Model
             }
         }
 
-        protected abstract void RestartClient(Process process, TalritraClient client, string arguments);
+        protected abstract void RestartClient(Process process, Client client, string arguments);
 
         /// <summary>
         /// Brings the running process forward and then closes this application.
