@@ -74,11 +74,11 @@ namespace Brivavel.Most.Engine.Factory.Model
             
             try
             {
-                Talritra.Model.Client koClient = Talritra.Brivavel.Add(path)!;
+                Talritra.Model.Client talritraClient = Talritra.Brivavel.Add(path)!;
 
-                if (koClient is not null)
+                if (talritraClient is not null)
                 {
-                    client = new Engine.Model.Client(koClient)
+                    client = new Engine.Model.Client(talritraClient)
                     {
                         IsActive = isActive
                     };
@@ -93,7 +93,7 @@ namespace Brivavel.Most.Engine.Factory.Model
                     {
                         Expected = Modification.Factory.Model.Modifications.Generate(modifications),
                         Selected = Modification.Factory.Model.Modifications.Generate(),
-                        Actual = Modification.Storage.Modifications.Deserialize(koClient.Extensions.PathResMods, koClient.Extensions.PathMods)
+                        Actual = Modification.Storage.Modifications.Deserialize(talritraClient.Extensions.PathResMods, talritraClient.Extensions.PathMods)
                     };
                     // Back-reference from the mod set to its owning client.
                     client.Modifications.Client = client;
