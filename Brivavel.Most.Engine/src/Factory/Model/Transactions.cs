@@ -15,7 +15,7 @@ namespace Brivavel.Most.Engine.Factory.Model
     {
         public static Engine.Model.Transactions Generate(Engine.Model.Files files, Raw.Transactions rawTransactions, CancellationToken cancellationToken)
         {
-            var sentContains = new HashSet<string>();
+            var seenPaths = new HashSet<string>();
             var transactions = new Engine.Model.Transactions();
             // Walks from the newest entry back, so only the last entry for each path counts;
             // earlier ones for the same path are skipped.
@@ -24,13 +24,13 @@ namespace Brivavel.Most.Engine.Factory.Model
                 var rawTransaction = rawTransactions[i];
                 try
                 {
-                    if (sentContains.Contains(rawTransaction.Path))
+                    if (seenPaths.Contains(rawTransaction.Path))
                     {
                         continue;
                     }
                     var item = Transaction.Generate(files, rawTransactions, rawTransaction, null, cancellationToken);
                     transactions.Append(item);
-                    sentContains.Add(rawTransaction.Path);
+                    seenPaths.Add(rawTransaction.Path);
                 }
                 catch (Exception exception)
                 {
