@@ -37,7 +37,7 @@ namespace Brivavel.Most.Engine.Factory.Model.Install
                     string path = Talritra.Factory.Path.Combine(cachePath, file.Path);
                     // Skips a download already planned for the same cache path, so shared files
                     // are fetched once.
-                    if (transactions.Any(A => A.GetType().Equals(typeof(Brivavel.Most.Engine.Model.Load)) && ((Brivavel.Most.Engine.Model.Load)A).Path == path) == false)
+                    if (transactions.Any(A => A.GetType().Equals(typeof(Brivavel.Most.Engine.Model.Load)) && A.Path == path) == false)
                     {
                         long size = file.Size;
                         // A file already in the cache is never downloaded again, whatever its
