@@ -319,8 +319,7 @@ namespace Brivavel.Most.Engine.Factory.Model
                 /// </summary>
                 public static Engine.Model.Transaction Generate(string version, CancellationToken cancellationToken)
                 {
-                    var transactions = ".Transactions";
-                    var relative = Talritra.Factory.Path.Combine(version, transactions);
+                    var relative = Talritra.Factory.Path.Combine(version, ".Transactions");
                     var url = Host.Combine(relative);
                     var path = Storage.Cache.Combine(relative);
                     return Load.Generate(url, 0, path, 1, null, cancellationToken);

@@ -60,7 +60,7 @@ namespace Brivavel.Most.Engine.Handler.Model
         /// </summary>
         protected virtual void OnAppendClient(object sender, ExecutedRoutedEventArgs e)
         {
-            var dlg = new System.Windows.Forms.FolderBrowserDialog();
+            using var dlg = new System.Windows.Forms.FolderBrowserDialog();
 
             dlg.ShowNewFolderButton = false;
 
@@ -68,8 +68,7 @@ namespace Brivavel.Most.Engine.Handler.Model
 
             dlg.SelectedPath = PreviousPath;
 
-            using var folderBrowserDialog = dlg;
-            if (folderBrowserDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 if (Factory.Model.Client.Add(Model, dlg.SelectedPath, true) == null)
                 {
