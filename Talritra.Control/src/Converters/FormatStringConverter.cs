@@ -18,9 +18,8 @@ namespace Talritra.Control.Converters
 
             if(values != null)
             {
-                int count = values.Count();
                 // Any count other than one or two yields null, as does a null values array.
-                switch(count)
+                switch(values.Count())
                 {
                     case 1:
                         value = values[0];
@@ -33,13 +32,11 @@ namespace Talritra.Control.Converters
 
                         if (value != null && arguments != null)
                         {
-                            var source = value as string;
-                            // String arrays are covariant, so this cast reuses the string[] as the
+                            // String arrays are covariant, so the string[] itself serves as the
                             // params array, e.g. "{0} of {1}" with ["3","5"] gives "3 of 5".
-                            var args = arguments as object[];
                             // Throws FormatException if the string has more placeholders than
                             // arguments.
-                            value = string.Format(source, args);
+                            value = string.Format(value as string, arguments);
                         }
                         break;
                     default:
