@@ -24,8 +24,7 @@ namespace Talritra.Control.Converters
 
             if (value is bool)
             {
-                bool arg = (bool)value;
-                if (arg)
+                if ((bool)value)
                 {
                     result = Visibility.Visible;
                 }
@@ -56,8 +55,7 @@ namespace Talritra.Control.Converters
 
             if (value is bool)
             {
-                bool arg = (bool)value;
-                if (arg)
+                if ((bool)value)
                 {
                     result = Visibility.Visible;
                 }
@@ -88,8 +86,7 @@ namespace Talritra.Control.Converters
 
             if (value is bool)
             {
-                bool arg = (bool)value;
-                if (arg)
+                if ((bool)value)
                 {
                     result = Visibility.Collapsed;
                 }
@@ -121,8 +118,7 @@ namespace Talritra.Control.Converters
 
             if (value is bool)
             {
-                bool arg = (bool)value;
-                if (arg)
+                if ((bool)value)
                 {
                     result = Visibility.Hidden;
                 }

@@ -114,9 +114,7 @@ namespace Talritra.Control.Model
         private void OnIsActiveChanged(object sender, bool isActive)
         {
             // An item switching on becomes Active. Any item switching off clears Active.
-            T item = isActive ? (T)sender : default(T);
-
-            Active = item;
+            Active = isActive ? (T)sender : default(T);
         }
     }
 }
