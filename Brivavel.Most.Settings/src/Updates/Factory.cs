@@ -5,7 +5,7 @@ namespace Brivavel.Most.Settings.Updates
         /// <summary>
         /// Both arguments may be null; they are passed to the view model as given.
         /// </summary>
-        public static View View(Engine.Model.Clients сlients = null, Talritra.Application.Model.Window mainWindow = null)
+        public static View View(Engine.Model.Clients clients = null, Talritra.Application.Model.Window mainWindow = null)
         {
             return
                 new View()
@@ -14,7 +14,7 @@ namespace Brivavel.Most.Settings.Updates
                         new ViewModel()
                         {
                             MainWindow = mainWindow,
-                            Clients = сlients,
+                            Clients = clients,
                         }
                 };
         }
