@@ -26,7 +26,7 @@ namespace Brivavel.Most.Settings.TraceRoute
         /// </summary>
         public static ViewModel ViewModel(Background.TraceRoute.Model model = null)
         {
-            return (((object)model == null) ? null : new ViewModel { Model = model });
+            return ((model == null) ? null : new ViewModel { Model = model });
         }
 
         /// <summary>
@@ -128,14 +128,13 @@ namespace Brivavel.Most.Settings.TraceRoute
                     }
                 }
 
-                // The cast to object forces a plain reference null check on Files.
-                if ((object)model.Files != null)
+                if (model.Files != null)
                 {
                     paragraph.Inlines.Add(new System.Windows.Documents.LineBreak());
                    
-                    // Files is cast to a dictionary for enumeration; each key is printed as a
-                    // heading, then its lines, then a blank line.
-                    foreach (var entry in (System.Collections.Generic.Dictionary<string, System.Collections.Specialized.NameValueCollection>)model.Files)
+                    // Each key of Files is printed as a heading, then its lines, then a blank
+                    // line.
+                    foreach (var entry in model.Files)
                     {
                         paragraph.Inlines.Add(entry.Key);
                         paragraph.Inlines.Add(new System.Windows.Documents.LineBreak());
@@ -206,12 +205,10 @@ namespace Brivavel.Most.Settings.TraceRoute
             /// </summary>
             public static System.Windows.Documents.Paragraph Generate(System.Exception error)
             {
-                var paragraph = new System.Windows.Documents.Paragraph
+                return new System.Windows.Documents.Paragraph
                 {
                     Inlines = { "[" + error.GetType().Name + "] " + error.Message }
                 };
-
-                return paragraph;
             }
 
             public static class Internet
