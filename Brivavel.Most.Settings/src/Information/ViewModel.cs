@@ -353,8 +353,7 @@ namespace Brivavel.Most.Settings.Information
                 Logger.Log($"Ошибка получения пути из Talritra: {ex.Message}");
             }
             
-            string fallbackPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Most", "MostReports");
-            return fallbackPath;
+            return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Most", "MostReports");
         }
         
 
