@@ -9,12 +9,9 @@ namespace Brivavel.Most.DarkFlat.Menu
     {
         public ItemProcessor ItemProcessor;
 
-        /// <summary>
-        /// ItemProcessor is disposed through the WindowBindings type.
-        /// </summary>
         public void Dispose()
         {
-            ((Talritra.Application.Handler.WindowBindings)this.ItemProcessor).Dispose();
+            this.ItemProcessor.Dispose();
         }
     }
 }

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media;
 using Talritra.Control.Converters;
 
 namespace Brivavel.Most.DarkFlat.Application.Status
@@ -70,7 +69,7 @@ namespace Brivavel.Most.DarkFlat.Application.Status
 				if (this.imagePath != value)
 				{
 					this.imagePath = value;
-					this.ImageView.Source = (ImageSource)ImageItemConverter.Load(value);
+					this.ImageView.Source = ImageItemConverter.Load(value);
 				}
 			}
 

@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using System.Windows.Media;
 
 using Talritra.Application;
 using Talritra.Control;
@@ -94,7 +93,7 @@ namespace Brivavel.Most.DarkFlat.Configurations.Status
                 {
                     imagePath = value;
                     // The image is reloaded only when the path changes.
-                    ImageView.Source = (ImageSource)ImageItemConverter.Load(value);
+                    ImageView.Source = ImageItemConverter.Load(value);
                 }
             }
         }

@@ -55,8 +55,8 @@ public class ModificationsDataProvider : Brivavel.Most.Common.Services.ReportSer
                 // Генерируем содержимое файла
                 var content = Helpers.ModificationsReportHelper.GetModificationsInfo(
                     client.Title,
-                    ((Talritra.Model.Client)client).Platform,
-                    ((Talritra.Model.Client)client).Path,
+                    client.Platform,
+                    client.Path,
                     client.Modifications.Actual.Timestamp,
                     viewModel).ToString();
                 
@@ -86,9 +86,7 @@ public class ModificationsDataProvider : Brivavel.Most.Common.Services.ReportSer
         {
             cancellationToken.ThrowIfCancellationRequested();
             var client = await GetClientAsync(cancellationToken);
-            // A client that is not a Talritra.Model.Client makes this cast throw, which also ends in
-            // an empty string.
-            return ((Talritra.Model.Client?)client)?.Path ?? string.Empty;
+            return client?.Path ?? string.Empty;
         }
         catch (Exception ex)
         {
