@@ -31,15 +31,13 @@ namespace Brivavel.Most.DarkFlat.Application
 		public static Handlers Handler(View view)
 		{
 			// The state processor is bound to the given view.
-			Handlers handlers = new Handlers()
+			return new Handlers()
 			{
 				StateProcessor = new Handler.StateProcessor()
 				{
 					View = view
 				}
 			};
-
-			return handlers;
 		}
 	}
 }

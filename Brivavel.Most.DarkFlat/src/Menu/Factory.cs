@@ -44,8 +44,7 @@ namespace Brivavel.Most.DarkFlat.Menu
         {
             public static DarkFlat.Menu.Model Empty()
             {
-                var model = new DarkFlat.Menu.Model();
-                return model;
+                return new DarkFlat.Menu.Model();
             }
 
             /// <summary>
@@ -53,14 +52,12 @@ namespace Brivavel.Most.DarkFlat.Menu
             /// </summary>
             public static DarkFlat.Menu.Model Normal()
             {
-                var model = new DarkFlat.Menu.Model
+                return new DarkFlat.Menu.Model
                 {
                     new Item.Model { Name = "Menu.Item.Clients" },
                     new Item.Model { Name = "Menu.Item.Modifications" },
                     new Item.Model { Name = "Menu.Item.Settings" },
                 };
-
-                return model;
             }
 
             /// <summary>
@@ -68,12 +65,10 @@ namespace Brivavel.Most.DarkFlat.Menu
             /// </summary>
             public static DarkFlat.Menu.Model Downloading()
             {
-                var model = new DarkFlat.Menu.Model
+                return new DarkFlat.Menu.Model
                 {
                     new Item.Model { Name = "Menu.Item.Diagnosis" }
                 };
-
-                return model;
             }
         }
     }

@@ -56,10 +56,8 @@ namespace Brivavel.Most.DarkFlat.Application.Status
 					// The picture is chosen once per process and cached in a static field.
 					if (string.IsNullOrEmpty(path))
 					{
-						Random rnd = new Random();
 						// Next(1, 6) returns an integer from 1 to 5, inclusive.
-						int value = rnd.Next(1, 6);
-						path = string.Format(Properties.Resources.WelcomeUri, value);
+						path = string.Format(Properties.Resources.WelcomeUri, new Random().Next(1, 6));
 
 						Logger.Log("[Welcome]: " + path);
 					}

@@ -14,13 +14,11 @@ namespace Brivavel.Most.DarkFlat.Connection.Failed
 
         static View()
         {
-            FrameworkPropertyMetadata metadata = new FrameworkPropertyMetadata(DefaultCommand);
-
             CommandProperty = DependencyProperty.Register(
                 "Command",
                 typeof(ICommand),
                 typeof(View),
-                metadata
+                new FrameworkPropertyMetadata(DefaultCommand)
             );
         }
 

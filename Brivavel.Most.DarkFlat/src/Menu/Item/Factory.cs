@@ -7,12 +7,10 @@ namespace Brivavel.Most.DarkFlat.Menu.Item
         /// </summary>
         public static ViewModel ViewModel(DarkFlat.Menu.Item.Model model)
         {
-            var viewModel = new ViewModel
+            return new ViewModel
             {
                 Model = model,
             };
-
-            return viewModel;
         }
     }
 }

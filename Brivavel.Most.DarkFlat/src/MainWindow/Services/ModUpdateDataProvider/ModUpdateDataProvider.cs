@@ -660,15 +660,13 @@ public class ModUpdateDataProvider : IModUpdateDataProvider
             }
 
             // Сортируем, поместив "Shared" в начало списка
-            var sortedVersions = allVersions
+            return allVersions
                 .Where(v => string.Equals(v, "Shared", StringComparison.OrdinalIgnoreCase))
                 .Concat(allVersions
                     .Where(v => !string.Equals(v, "Shared", StringComparison.OrdinalIgnoreCase))
                     .OrderBy(v => v, Comparer<string>.Create((v1, v2) => 
                         Talritra.Version.Compare(v1, v2))))
                 .ToList();
-
-            return sortedVersions;
         }
         catch (Exception ex)
         {
@@ -719,15 +717,13 @@ public class ModUpdateDataProvider : IModUpdateDataProvider
             }
 
             // Put "Shared" first, then versions in ascending order
-            var sortedVersions = remoteVersions
+            return remoteVersions
                 .Where(v => string.Equals(v, "Shared", StringComparison.OrdinalIgnoreCase))
                 .Concat(remoteVersions
                     .Where(v => !string.Equals(v, "Shared", StringComparison.OrdinalIgnoreCase))
                     .OrderBy(v => v, Comparer<string>.Create((v1, v2) =>
                         Talritra.Version.Compare(v1, v2))))
                 .ToList();
-
-            return sortedVersions;
         }
         catch (Exception ex)
         {
