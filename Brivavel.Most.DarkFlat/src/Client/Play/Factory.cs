@@ -50,11 +50,11 @@ namespace Brivavel.Most.DarkFlat.Client.Play
 						// Only the sign of the comparison is used: positive means the client is
 						// newer than the configuration, negative means older, and zero means
 						// equal.
-						int version = Talritra.Version.Compare(clientVersion, configurationVersion);
+						int comparison = Talritra.Version.Compare(clientVersion, configurationVersion);
 
-						if (version > 0)
+						if (comparison > 0)
 							result = ClientPlayStatus.NoSuitable;
-						else if (version < 0)
+						else if (comparison < 0)
 							result = ClientPlayStatus.Obsolete;
 						else
 							result = ClientPlayStatus.Play;
