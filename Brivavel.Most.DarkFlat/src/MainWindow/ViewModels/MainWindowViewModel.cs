@@ -38,7 +38,7 @@ namespace Brivavel.Most.DarkFlat.MainWindow.ViewModels
         public ICommand CreateReportCommand { get; }
         public ICommand CheckUpdatesCommand { get; }
         public ICommand RefreshModsMenuCommand { get; }
-        public ICommand RefreshInfoMenuRequested { get; }
+        public ICommand RefreshInfoMenuCommand { get; }
         public ICommand RefreshSettingsMenuCommand { get; }
         public RelayCommand<bool> AutoUpdateCommand { get; }
 
@@ -66,7 +66,7 @@ namespace Brivavel.Most.DarkFlat.MainWindow.ViewModels
             ToggleWindowCommand = new RelayCommand(ExecuteToggleWindow);
             CheckUpdatesCommand = new RelayCommand(ExecuteCheckUpdates);
             AutoUpdateCommand = new RelayCommand<bool>(ExecuteAutoUpdate);
-            RefreshInfoMenuRequested = new RelayCommand(ExecuteInformationMenu);
+            RefreshInfoMenuCommand = new RelayCommand(ExecuteInformationMenu);
             RefreshModsMenuCommand = Commands.SelectModificationsItem;
             RefreshSettingsMenuCommand = Commands.SelectSettingsItem;
             _reportRunnerService = reportRunnerService;
@@ -76,7 +76,7 @@ namespace Brivavel.Most.DarkFlat.MainWindow.ViewModels
             _trayService.ToggleWindowRequested += (s, e) => ToggleWindowCommand.Execute(null);
             _trayService.CheckUpdatesRequested += (s, e) => CheckUpdatesCommand.Execute(null);
             _trayService.CreateReportRequested += (s, e) => CreateReportCommand.Execute(null);
-            _trayService.RefreshInfoMenuRequested += (s, e) => RefreshInfoMenuRequested.Execute(null);
+            _trayService.RefreshInfoMenuRequested += (s, e) => RefreshInfoMenuCommand.Execute(null);
             _trayService.AutoUpdateToggled += (s, isEnabled) => AutoUpdateCommand.Execute(isEnabled);
             // The handler is async void, so failures are only logged and never escape.
             // ConfigureAwait(false) keeps the continuation off the UI context.
