@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 using Brivavel.Most.Configuration.Model.Raw;
-using Rawbla = Brivavel.Most.Configuration.Model.Raw.Configurations;
+using RawConfigurations = Brivavel.Most.Configuration.Model.Raw.Configurations;
 using Raw = Brivavel.Most.Configuration.Model.Raw.Configuration;
 
 namespace Brivavel.Most.Configuration.Factory
 {
     public static class Configuration
     {
-        public static Model.Configuration Generate(Rawbla.Releases rawReleases, Dictionary<string, System.DateTime> expectedDates, Raw rawConfiguration, Localizations rawLocalizations, Brivavel.Most.Configuration.Model.Raw.Transactions rawTransactions, Brivavel.Most.Configuration.Model.Raw.Additions rawAdditions, Brivavel.Most.Configuration.Model.Raw.Updates rawUpdates)
+        public static Model.Configuration Generate(RawConfigurations.Releases rawReleases, Dictionary<string, System.DateTime> expectedDates, Raw rawConfiguration, Localizations rawLocalizations, Brivavel.Most.Configuration.Model.Raw.Transactions rawTransactions, Brivavel.Most.Configuration.Model.Raw.Additions rawAdditions, Brivavel.Most.Configuration.Model.Raw.Updates rawUpdates)
         {
             // Throws when rawLocalizations is null, because Find is called on it here and again
             // for every item.
