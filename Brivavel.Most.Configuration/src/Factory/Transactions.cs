@@ -10,8 +10,7 @@ namespace Brivavel.Most.Configuration.Factory
     {
 
         /// <summary>
-        /// Null gives null. Each element is cast to the raw transaction base type, so any other
-        /// element type throws.
+        /// Null gives null.
         /// </summary>
         public static Model.Transactions Generate(Model.Raw.Transactions rawTransactions)
         {
@@ -28,7 +27,7 @@ namespace Brivavel.Most.Configuration.Factory
                 {
                     // transactions.From is set before the loop, so every operation gets the
                     // collection's source.
-                    var transaction = Transaction.Generate((Model.Raw.Transaction.Transaction)rawTransaction, transactions.From);
+                    var transaction = Transaction.Generate(rawTransaction, transactions.From);
 
                     transactions.Add(transaction);
                 }
