@@ -98,8 +98,7 @@ namespace Brivavel.Most.Configuration.Model
             {
                 if (this.names == null)
                 {
-                    var temp = All.Values.Where(item => item.IsLeaf).Select(item => item.Name);
-                    this.names = new HashSet<string>(temp);
+                    this.names = new HashSet<string>(All.Values.Where(item => item.IsLeaf).Select(item => item.Name));
                 }
 
                 return this.names;
