@@ -19,9 +19,9 @@ namespace Brivavel.Most.Configuration.Model.Raw
         public object Clone()
         {
             Additions clone = new Additions() { Version = this.Version };
-            foreach (Addition transaction in this)
+            foreach (Addition addition in this)
             {
-                clone.Add((Addition)transaction.Clone());
+                clone.Add((Addition)addition.Clone());
             }
 
             return clone;
@@ -69,9 +69,9 @@ namespace Brivavel.Most.Configuration.Model.Raw
         public override int GetHashCode()
         {
             int code = this.Version?.GetHashCode() ?? int.MaxValue;
-            foreach (Addition transaction in this)
+            foreach (Addition addition in this)
             {
-                code ^= transaction.GetHashCode();
+                code ^= addition.GetHashCode();
             }
 
             return code;
