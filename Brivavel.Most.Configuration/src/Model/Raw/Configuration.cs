@@ -53,13 +53,13 @@ namespace Brivavel.Most.Configuration.Model.Raw
         /// </summary>
         public override bool Equals(object obj)
         {
-            Configuration temp = obj as Configuration;
-            if (temp == null)
+            Configuration other = obj as Configuration;
+            if (other == null)
             {
                 return false;
             }
 
-            return base.Equals(obj) && temp.Version == this.Version;
+            return base.Equals(obj) && other.Version == this.Version;
         }
 
         public override int GetHashCode()
