@@ -33,14 +33,14 @@ namespace Brivavel.Most.Configuration.Storage.Raw
         {
             Model.Raw.Additions result = null;
 
-            var configuration = Talritra.Factory.Path.Combine(version, FileName);
+            var file = Talritra.Factory.Path.Combine(version, FileName);
             // A missing file and an unreadable file both give null, which the verifier reports as
             // not found.
-            if (Storage.Cache.File.Exists(configuration))
+            if (Storage.Cache.File.Exists(file))
             {
                 try
                 {
-                    using (Stream stream = new FileStream(Storage.Cache.File.AbsolutePath(configuration), FileMode.Open))
+                    using (Stream stream = new FileStream(Storage.Cache.File.AbsolutePath(file), FileMode.Open))
                     {
                         result = Deserialize(stream);
                     }
