@@ -18,15 +18,15 @@ namespace Brivavel.Most.Configuration.Storage
         {
             Model.Configurations result = null;
 
-            var configuration = Raw.Configurations.Deserialize();
-            if (configuration != null)
+            var rawConfigurations = Raw.Configurations.Deserialize();
+            if (rawConfigurations != null)
             {
                 result = new Model.Configurations();
 
                 // The expected release date is computed once from the whole index and shared by
                 // every version.
-                var expectedReleaseDate = Factory.Releases.ExpectedDate.Generate(configuration);
-                foreach (var version in configuration)
+                var expectedReleaseDate = Factory.Releases.ExpectedDate.Generate(rawConfigurations);
+                foreach (var version in rawConfigurations)
                 {
                     var versionName = version.Version;
                     var releases = version.Releases;
@@ -66,11 +66,11 @@ namespace Brivavel.Most.Configuration.Storage
         {
             if (configurations != null)
             {
-                var configuration = new Model.Raw.Configurations();
+                var rawConfigurations = new Model.Raw.Configurations();
                 foreach (var item in configurations.Values)
                 {
                     var version = item.Version;
-                    configuration.Add(new Model.Raw.Configurations.Configuration
+                    rawConfigurations.Add(new Model.Raw.Configurations.Configuration
                     {
                         Version = version,
                         Transactions = item.Transactions.Count,
@@ -87,7 +87,7 @@ namespace Brivavel.Most.Configuration.Storage
                     Raw.Additions.Serialize(additions);
                 }
 
-                Raw.Configurations.Serialize(configuration);
+                Raw.Configurations.Serialize(rawConfigurations);
             }
         }
 
