@@ -58,9 +58,8 @@ namespace Brivavel.Most.Configuration.Model
             get
             {
                 string name = null, url, movie, author, preview, description, attention, hyperlink;
-                // The argument order here differs from Select's parameter order, so the preview
-                // and description variables get swapped. Only name is used.
-                this.Localization?.Select(Talritra.Application.Language.Name, out name, out url, out movie, out author, out preview, out description, out attention, out hyperlink);
+                // Only name is used.
+                this.Localization?.Select(Talritra.Application.Language.Name, out name, out url, out movie, out author, out description, out preview, out attention, out hyperlink);
                 return name;
             }
         }
