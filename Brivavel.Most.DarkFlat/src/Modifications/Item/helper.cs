@@ -457,10 +457,9 @@ namespace Brivavel.Most.DarkFlat.Modifications.Item
 
 		/// <summary>
 		/// Derives the status from the children. Any partially checked child makes this node
-		/// partial. With exclusive
-		/// children: one checked plus all list items checked gives Checked; fewer list items gives
-		/// Partial. With no exclusive children: all list items checked gives Checked, some gives
-		/// Partial, none gives Unchecked. A leaf comes out Unchecked.
+		/// partial. With exclusive children: one checked plus all list items checked gives Checked;
+		/// fewer list items gives Partial. With no exclusive children: all list items checked gives
+		/// Checked, some gives Partial, none gives Unchecked. A leaf comes out Unchecked.
 		/// </summary>
 		public void UpdateStatus()
 		{
